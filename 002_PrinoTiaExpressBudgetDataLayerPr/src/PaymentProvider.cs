@@ -1,0 +1,30 @@
+using PrinoTia.ExpressBudget.Model.Providers;
+using PrinoTia.ExpressBudget.DataLayer;
+using PrinoTia.ExpressBudget.Model.Entities;
+using PrinoTia.ExpressBudget.Model.Entities.Collections;
+using PrinoTia.ExpressBudget.Model.ValueTypes;
+using PrinoTia.ExpressBudget.Model.ValueTypes.BooleanExpressions;
+using PrinoTia.ExpressBudget.Tools;
+using PrinoTia.ExpressBudget.Tools.Databases;
+
+namespace PrinoTia.ExpressBudget.DataLayer.Providers
+{
+    /// <summary>
+    /// Adds no members; all payment behaviour comes from PaymentProviderBase.
+    /// </summary>
+    public class PaymentProvider : PaymentProviderBase, IPaymentProvider
+    {
+        #region constructors
+
+        /// <summary>
+        /// Hands both values straight to the base; neither is checked here.
+        /// </summary>
+        public PaymentProvider(string connectionString, string databaseType) : 
+            base(connectionString, databaseType)
+        {
+           
+        }
+
+        #endregion
+    }
+}

@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using QuateRa.Databases;
 using QuateRa.Databases.Query;
+using QuateRa.Databases.Interfaces.Query;
 using DbInterfaces = QuateRa.Databases.Interfaces;
 
 using PrinoTia.ExpressBudget.Model.Providers;

@@ -2,11 +2,9 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers {
 	using System;
 	using System.Data;
 	using System.Data.Common;
-	using PrinoTia.Data;
 	using PrinoTia.ExpressBudget.Model.Entities;
 	using PrinoTia.ExpressBudget.Model.Entities.Base;
 	using PrinoTia.ExpressBudget.Model.Entities.Collections;
-	using PrinoTia.ExpressBudget.Model.Enums;
 	using PrinoTia.ExpressBudget.Model.Providers;
 
 	/// <summary>

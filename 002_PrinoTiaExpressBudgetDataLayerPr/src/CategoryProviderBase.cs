@@ -11,7 +11,6 @@ using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Providers;
-using PrinoTia.ExpressBudget.DataLayer.Providers.DB;
 
 #endregion
 
@@ -231,7 +230,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			{
 				// For a deleted category the child rows are removed before the parent row. For any
 				// other state the parent is saved first and the children after it.
-				if (category.EntityState == EntityState.IsDeleted)
+				if (category.EntityState == EntityState.Deleted)
 				{
 					#region Delete Debit objects
 

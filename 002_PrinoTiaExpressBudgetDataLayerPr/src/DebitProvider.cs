@@ -23,7 +23,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		public DebitCollection GetByCategoryIdAndMonth(ITransactionManager transaction, int categoryId, DateTime month)
 		{
 			ISelectQuery query = CreateSelectQuery(true);
-			query.Where.AddCondition(DebitBase.Columns.CategoryId, ComparisonOperator.EqualTo, Convert.ToString(categoryId));
+			query.Where.AddCondition(DebitBase.Columns.CategoryId, ComparisonOperator.Equal, Convert.ToString(categoryId));
 			// Only the year and month of the argument count; day and time are dropped, so 17 March
 			// 14:30 selects from 1 March.
 			DateTime currentMonth = new DateTime(month.Year, month.Month, 1);

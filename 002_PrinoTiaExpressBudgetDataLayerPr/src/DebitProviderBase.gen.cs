@@ -7,6 +7,7 @@ using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Interfaces.Query;
 using PrinoTia.ExpressBudget.Model;
 using PrinoTia.ExpressBudget.Model.Entities;
+using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 

@@ -8,7 +8,6 @@ using QuateRa.Databases;
 using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Interfaces.Query;
 using QuateRa.Databases.Query;
-using QuateRa.Databases.Interfaces.DatabaseInterfaces;
 
 namespace PrinoTia.ExpressBudget.DataLayer.Providers
 {
@@ -89,7 +88,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
             ISelectQuery selectQuery = this.CreateSelectQuery(true);
             // The key is compared as text, so any key type is turned into a string before it
             // becomes a condition.
-            selectQuery.Where.AddCondition(this.PrimaryKeyColumn, ComparisonOperator.Equals, Convert.ToString(primaryKey));
+            selectQuery.Where.AddCondition(this.PrimaryKeyColumn, ComparisonOperator.Equal, Convert.ToString(primaryKey));
 
             CollectionType entities = this.GetList(transaction, selectQuery);
 
@@ -139,7 +138,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
         {
             DeleteQuery deleteQuery = new DeleteQuery();
             deleteQuery.Table = this.TableName;
-            deleteQuery.Where.AddCondition(this.PrimaryKeyColumn, ComparisonOperator.Equals, Convert.ToString(primaryKey));
+            deleteQuery.Where.AddCondition(this.PrimaryKeyColumn, ComparisonOperator.Equal, Convert.ToString(primaryKey));
 
             return this.ExecuteNonQuery(transaction, deleteQuery);
         }
@@ -240,14 +239,14 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
                 return;
             }
 
-            // Only the Inserted, Updated and Deleted states touch the database; any other state
+            // Only the Added, Changed and Deleted states touch the database; any other state
             // leaves the entity as it is.
             switch (entity.EntityState)
             {
-                case EntityState.Inserted:
+                case EntityState.Added:
                     this.Insert(transaction, entity);
                     break;
-                case EntityState.Updated:
+                case EntityState.Changed:
                     this.Update(transaction, entity);
                     break;
                 case EntityState.Deleted:
@@ -514,7 +513,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
         /// <param name="entity"></param>
         protected virtual bool InsertOrUpdate(ITransactionManager transaction, EntityType entity)
         {
-            if (entity.EntityState == EntityState.Inserted)
+            if (entity.EntityState == EntityState.Added)
             {
                 this.PerformInsert(transaction, entity);
             }

@@ -2,10 +2,6 @@ using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.DataLayer;
 using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
-using PrinoTia.ExpressBudget.Model.ValueTypes;
-using PrinoTia.ExpressBudget.Model.ValueTypes.BooleanExpressions;
-using PrinoTia.ExpressBudget.Tools;
-using PrinoTia.ExpressBudget.Tools.Databases;
 
 namespace PrinoTia.ExpressBudget.DataLayer.Providers
 {

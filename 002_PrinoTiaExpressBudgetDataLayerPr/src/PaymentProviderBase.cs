@@ -5,7 +5,6 @@ using System.Data.SqlTypes;
 using QuateRa.Databases;
 using QuateRa.Databases.Interfaces.Query;
 using QuateRa.Databases.Query;
-using PrinoTia.ExpressBudget.Model.DataTypes;
 using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Providers;

@@ -42,11 +42,11 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
             // Any day in the month maps to its first day, so the range always covers the whole
             // calendar month.
             var startDate = new DateTime(month.Year, month.Month, 1);
-            query.Where.AddCondition(LogicOperator.And, TransferBase.Columns.Date, ComparisonOperator.GreaterOrEqual,
+            query.Where.AddCondition(LogicOperator.And, TransferBase.Columns.Date, ComparisonOperator.GreaterThanOrEquals,
                 startDate.ToShortDateString());
             // The upper bound is exclusive and AddMonths rolls December into January of the next
             // year.
-            query.Where.AddCondition(LogicOperator.And, TransferBase.Columns.Date, ComparisonOperator.Less,
+            query.Where.AddCondition(LogicOperator.And, TransferBase.Columns.Date, ComparisonOperator.LessThan,
                 startDate.AddMonths(1).ToShortDateString());
             // The two category conditions sit in their own nested clause so the Or stays between
             // them and is joined to the date range by And. Flattened, any transfer out of the

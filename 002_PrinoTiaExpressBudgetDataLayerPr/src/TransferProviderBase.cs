@@ -36,7 +36,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
         {
             ISelectQuery selectQuery = this.CreateSelectQuery(true);
             
-			selectQuery.Where.AddCondition(TransferBase.Columns.DueToId, ComparisonOperator.Equals, Convert.ToString(dueToId));
+			selectQuery.Where.AddCondition(TransferBase.Columns.DueToId, ComparisonOperator.Equal, Convert.ToString(dueToId));
 			
             return this.GetList(transaction, selectQuery);
         }
@@ -52,7 +52,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
         {
             ISelectQuery selectQuery = this.CreateSelectQuery(true);
             
-			selectQuery.Where.AddCondition(TransferBase.Columns.DueFromId, ComparisonOperator.Equals, Convert.ToString(dueFromId));
+			selectQuery.Where.AddCondition(TransferBase.Columns.DueFromId, ComparisonOperator.Equal, Convert.ToString(dueFromId));
 			
             return this.GetList(transaction, selectQuery);
         }
@@ -99,7 +99,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			
             // The row is chosen by TransferId, so the entity has to carry the key it was loaded
             // with.
-            updateQuery.Where.AddCondition(TransferBase.Columns.TransferId, ComparisonOperator.Equals,  Convert.ToString(entity.TransferId ));
+            updateQuery.Where.AddCondition(TransferBase.Columns.TransferId, ComparisonOperator.Equal,  Convert.ToString(entity.TransferId ));
 
             return updateQuery;
         }

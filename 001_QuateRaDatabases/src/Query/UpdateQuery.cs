@@ -99,7 +99,9 @@ namespace QuateRa.Databases.Query
 
             for (int i = 0; i < Updates.Count; i++)
             {
-                sb.Append(DelimiterPrefix + Updates[i].Column.Replace(".", DelimiterSuffix + "." + DelimiterPrefix) + DelimiterSuffix);
+                // Only the part after the last dot is written, as in InsertQuery, because a SET
+                // target may not be qualified with its table.
+                sb.Append(DelimiterPrefix + Updates[i].Column.Substring(Updates[i].Column.LastIndexOf('.') + 1) + DelimiterSuffix);
                 sb.Append(" = ");
                 // For an assignment the value is copied into the SQL as written, with no escaping.
                 if (Updates[i].ColumnAssignment)

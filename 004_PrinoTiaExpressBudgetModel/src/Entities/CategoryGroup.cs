@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Runtime.CompilerServices;
 using PrinoTia.ExpressBudget.Model;
 using PrinoTia.ExpressBudget.Model.Properties;
-using PrinoTia.ExpressBudget.Model.Validators;
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;

@@ -7,11 +7,9 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using PrinoTia.ExpressBudget.Model;
 using PrinoTia.ExpressBudget.Model.Properties;
-using PrinoTia.ExpressBudget.Model.Validators;
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
-using PrinoTia.ExpressBudget.Model.DataAccess;
 
 
 namespace PrinoTia.ExpressBudget.Model.Entities

@@ -309,9 +309,8 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 
                     // Steps forward a month at a time from the earlier date until reaching the
                     // later one's month, recording every month in between. For example, Jan 15 to
-                    // Apr 3 adds Feb 15, Mar 15 and Apr 15; the last entry lands in the month that
-                    // already has a debit.
-                    for (int j = 0; (debits[i - 1].Date.AddMonths(j).Month != debits[i].Date.Month || debits[i - 1].Date.AddMonths(j).Year != debits[i].Date.Year); j++)
+                    // Apr 3 adds Feb 15 and Mar 15.
+                    for (int j = 0; (debits[i - 1].Date.AddMonths(j + 1).Month != debits[i].Date.Month || debits[i - 1].Date.AddMonths(j + 1).Year != debits[i].Date.Year); j++)
                     {
                         dates.Add(debits[i - 1].Date.AddMonths(j + 1));
                     }

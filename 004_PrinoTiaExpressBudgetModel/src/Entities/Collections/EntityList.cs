@@ -16,7 +16,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 	{
 		/// <summary>
 		/// Holds items removed from the list that were not new, so Persist can still send their
-		/// deletes; created on first access and never cleared in the shown code.
+		/// deletes; created on first access and cleared once Persist has sent them.
 		/// </summary>
 		private List<T> deletedItems;
 
@@ -129,11 +129,14 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 				if (isNewTransaction)
 				{
 					transaction.Commit();
+
+					// Only a transaction this call created is disposed; a caller's stays open.
+					transaction.Dispose();
+					transaction = null;
 				}
 
-				// The transaction is disposed on success whether or not this call created it.
-				transaction.Dispose();
-				transaction = null;
+				// The deletes have been sent, so they are not sent again by a later Persist.
+				this.DeletedItems.Clear();
 			}
 			catch
 			{

@@ -1,0 +1,9 @@
+namespace QuateRa.Databases.Interfaces.Query
+{
+    public interface IColumnInsert
+    {
+        string Column { get; }
+
+        string Value { get; }
+    }
+}

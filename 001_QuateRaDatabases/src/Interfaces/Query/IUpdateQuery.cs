@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace QuateRa.Databases.Interfaces.Query
+{
+    public interface IUpdateQuery : IQuery
+    {
+        string Table { get; set; }
+
+        IList<IColumnUpdate> Updates { get; }
+    }
+}

@@ -151,6 +151,7 @@ namespace PrinoTia.ExpressBudget.Tests
         [Fact]
         public void LoadDataGivesTheSampleBudgetsGroupsCategoriesAndThisMonthsTotals()
         {
+            Ui.ResetSampleBudget();
             Budget sample = BudgetBase.GetAll().Single(b => b.SampleBudget);
             Category groceries = Category.GetByBudgetId(sample.BudgetId).Single(c => c.Description == "Groceries");
             Category fuel = Category.GetByBudgetId(sample.BudgetId).Single(c => c.Description == "Fuel");

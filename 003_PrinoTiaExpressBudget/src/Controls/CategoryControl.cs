@@ -478,6 +478,8 @@ namespace PrinoTia.ExpressBudget.Controls
 			}
 			catch( System.InvalidOperationException ex )
 			{
+				// A refused debit was not stored, so it leaves the category's totals too.
+				this.DataSource.DebitCollection.DeleteItem( debit );
 				DevExpress.XtraEditors.XtraMessageBox.Show( ex.Message );
 				if( DevExpress.XtraEditors.XtraMessageBox.Show( "Would you like register your copy of ExpressBudget now?", "Register Application?", MessageBoxButtons.YesNo ) == DialogResult.Yes )
 				{
@@ -487,6 +489,7 @@ namespace PrinoTia.ExpressBudget.Controls
 			}
 			catch( Exception ex )
 			{
+				this.DataSource.DebitCollection.DeleteItem( debit );
 				DevExpress.XtraEditors.XtraMessageBox.Show( ex.Message );
 			}
 			// The editor is cleared whether or not the save succeeded, ready for the next entry.

@@ -75,6 +75,24 @@ namespace PrinoTia.ExpressBudget.Tests
         }
 
         [Fact]
+        public void ChangingTheEntryDateToAnotherMonthLoadsThatMonth()
+        {
+            DateTime lastMonth = DateTime.Today.AddMonths(-1);
+            Budget.Current = Budget.GetByPrimaryKey(1);
+            DataLayerTests.NewDebit(Category.GetByBudgetId(1).Single(c => c.Description == "Groceries"), lastMonth, 50m);
+            using (BudgetForm form = Ui.ShowBudgetForm())
+            {
+                DateTimePicker entryDate = Ui.Find<DateTimePicker>(form, "entryDatePicker");
+                entryDate.Value = lastMonth;
+                CategoryControl groceries = Ui.Find<FlowLayoutPanel>(form, "categoryPanel").Controls.OfType<CategoryControl>().Single(c => c.DataSource.Description == "Groceries");
+
+                Assert.Equal(400m, groceries.DataSource.Remaining);
+                Assert.Equal(lastMonth.Date, groceries.EntryDate);
+                Assert.Contains("Spent: 50.00", Ui.Find<Control>(form, "totalsLabel").Text);
+            }
+        }
+
+        [Fact]
         public void SetOrderMovesAGroupAndTheWindowAndARestartFollow()
         {
             using (BudgetForm form = Ui.ShowBudgetForm())

@@ -13,7 +13,6 @@ namespace PrinoTia.ExpressBudget
     {
         #region Private Fields
 
-        private System.ComponentModel.IContainer components;
         private MenuStrip mainMenuStrip;
         private ToolStripMenuItem setOrderMenuItem;
         private ToolStripMenuItem registerMenuItem;
@@ -25,18 +24,8 @@ namespace PrinoTia.ExpressBudget
 
         #endregion Private Fields
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void InitializeComponent()
         {
-            this.components = new System.ComponentModel.Container();
             this.mainMenuStrip = new System.Windows.Forms.MenuStrip();
             this.setOrderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.registerMenuItem = new System.Windows.Forms.ToolStripMenuItem();

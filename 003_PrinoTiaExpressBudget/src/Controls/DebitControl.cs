@@ -12,7 +12,6 @@ namespace PrinoTia.ExpressBudget.Controls
     {
         #region CONTROLS
 
-        private System.ComponentModel.IContainer components;
         private CheckBox selectCheckBox;
         private DevExpress.XtraEditors.LabelControl dateLabelControl;
         private DevExpress.XtraEditors.LabelControl amountLabelControl;
@@ -26,15 +25,6 @@ namespace PrinoTia.ExpressBudget.Controls
         public DebitControl()
         {
             InitializeComponent();
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         #endregion

@@ -10,21 +10,11 @@ namespace PrinoTia.ExpressBudget.Forms
     {
         #region Private Fields
 
-        private System.ComponentModel.IContainer components;
         private DevExpress.XtraEditors.LabelControl descriptionLabel;
         private DevExpress.XtraEditors.TextEdit descriptionTextEdit;
         private DevExpress.XtraEditors.SimpleButton okButton;
 
         #endregion Private Fields
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         private void InitializeComponent()
         {

@@ -225,6 +225,22 @@ namespace PrinoTia.ExpressBudget.Tests
                 transaction.Rollback();
             }
             Assert.Single(Debit.GetByCategoryId(category.CategoryId));
+
+            // The generated deep save keeps both ends of a stored transfer.
+            Category other = NewCategory(group, "Other", 5m);
+            Transfer transfer = NewTransfer(category, other, Month, 2m);
+            Category loaded = Category.GetByPrimaryKey(category.CategoryId);
+            Assert.Single(loaded.TransferCollection);
+            new GeneratedCategoryProvider().DeepSave(null, loaded);
+            Transfer stored = Transfer.GetByPrimaryKey(transfer.TransferId);
+            Assert.Equal(category.CategoryId, stored.DueToId);
+            Assert.Equal(other.CategoryId, stored.DueFromId);
+        }
+
+        /// <summary>The category provider with the generated deep save, which CategoryProvider overrides.</summary>
+        private class GeneratedCategoryProvider : PrinoTia.ExpressBudget.DataLayer.Providers.CategoryProviderBase
+        {
+            public GeneratedCategoryProvider() : base(TestDatabase.ConnectionString, TestDatabase.DatabaseType) { }
         }
 
         [Fact]

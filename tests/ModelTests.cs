@@ -71,6 +71,7 @@ namespace PrinoTia.ExpressBudget.Tests
             Assert.Equal(10m, debt.CalculateInterest());
             decimal minimum = debt.CalculateMinimumPayment(12);
             Assert.Equal(88.85m, Math.Round(minimum, 2));
+            Assert.Equal(100m, new Debt { Principal = 1200m }.CalculateMinimumPayment(12));
 
             debt.Payment = minimum;
             for (int month = 0; month < 11; month++) Assert.Equal(0m, debt.ApplyPayment(0m, true));
@@ -241,10 +242,12 @@ namespace PrinoTia.ExpressBudget.Tests
 
         public BudgetTotalsTests()
         {
-            // Food (1): 500 planned, 150 spent, 20 moved in from Fun (2, inactive) and 5 moved out to 3.
+            // Food (1): 500 planned, 150 spent, 20 moved in from Fun (2, inactive) and 5 moved out to
+            // 3; its list also holds 8 moved from 2 to 3, which is not its own.
             food = Make.Category(1, 10, 500m, 100m, 50m);
             food.TransferCollection.Add(new Transfer { DueToId = 1, DueFromId = 2, Amount = 20m });
             food.TransferCollection.Add(new Transfer { DueToId = 3, DueFromId = 1, Amount = 5m });
+            food.TransferCollection.Add(new Transfer { DueToId = 3, DueFromId = 2, Amount = 8m });
             Category fun = Make.Category(2, 10, 300m, 40m);
             fun.InActive = true;
             CategoryGroup hidden = Make.Group(30, Make.Category(4, 30, 1000m, 7m));
@@ -291,7 +294,9 @@ namespace PrinoTia.ExpressBudget.Tests
 
             // A debit added later is watched too, and removing one raises the totals.
             Debit added = new Debit { CategoryId = 1, Amount = 10m };
+            categoryEvents.Clear();
             food.DebitCollection.Add(added);
+            Assert.Contains("Category.Remaining", categoryEvents);
             categoryEvents.Clear();
             added.Amount = 30m;
             Assert.Contains("Category.Remaining", categoryEvents);
@@ -306,6 +311,11 @@ namespace PrinoTia.ExpressBudget.Tests
             Assert.Contains("Budget.AvailableIncome", budgetEvents);
             Assert.Contains("Budget.Remaining", budgetEvents);
             Assert.Equal(2500m, budget.AvailableIncome);
+
+            // A category added to a group raises the group's totals.
+            groupEvents.Clear();
+            living.CategoryCollection.Add(Make.Category(5, 10, 40m));
+            Assert.Contains("CategoryGroup.Amount", groupEvents);
         }
     }
 
@@ -430,9 +440,12 @@ namespace PrinoTia.ExpressBudget.Tests
             debts.SortByDescription();
             Assert.Equal(new[] { null, "Card", "Loan" }, debts.Select(d => d.Description));
 
-            // Bound grids sort through IBindingList.
+            // Bound grids sort through IBindingList, and are told to show the new order.
+            List<ListChangedType> changes = new List<ListChangedType>();
+            debts.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
             ((IBindingList)debts).ApplySort(TypeDescriptor.GetProperties(typeof(Debt))["Principal"], ListSortDirection.Descending);
             Assert.Equal(new[] { 9000m, 2000m, 500m }, debts.Select(d => d.Principal));
+            Assert.Equal(ListChangedType.Reset, Assert.Single(changes));
         }
 
         [Fact]

@@ -127,6 +127,20 @@ namespace PrinoTia.ExpressBudget.Tests
         }
 
         [Fact]
+        public void TextFirstBuiltWithoutADatabaseAndASchemaQualifiedTableStillRun()
+        {
+            InsertQuery insert = new InsertQuery { Table = "QueryTest" };
+            insert.Inserts.Add(new ColumnInsert("QueryTest.Name", "a"));
+            Assert.Contains("^?^", insert.GetStringCommand());
+            Assert.True(Convert.ToInt32(database.ExecuteScalar(insert)) > 0);
+
+            SelectQuery select = new SelectQuery { SelectAllColumns = true };
+            select.Tables.Add("public.QueryTest");
+            Assert.Contains("public", select.GetStringCommand());
+            Assert.Single(database.ExecuteDataSet(select).Tables[0].Rows);
+        }
+
+        [Fact]
         public void UpdateChangesOnlyItsColumnsOnTheMatchingRow()
         {
             int id = Insert(null, "a", new DateTime(2026, 12, 1), 1m);
@@ -146,6 +160,13 @@ namespace PrinoTia.ExpressBudget.Tests
                 reader.Read();
                 Assert.Equal(1m, reader["Amount"]);
             }
+
+            // The text "NULL" is a value like any other.
+            update = new UpdateQuery { Table = "QueryTest" };
+            update.Updates.Add(new ColumnUpdate("QueryTest.Name", "NULL", DbType.String, false));
+            update.Where.AddCondition("QueryTest.Id", ComparisonOperator.Equal, Convert.ToString(id));
+            Assert.Equal(1, database.ExecuteNonQuery(update));
+            Assert.Equal("NULL", database.ExecuteScalar("SELECT \"Name\" FROM \"QueryTest\" WHERE \"Id\" = " + id));
         }
 
         [Fact]
@@ -194,6 +215,8 @@ namespace PrinoTia.ExpressBudget.Tests
             Assert.True(Utility.InjectionAttempt("a -- b"));
             Assert.True(Utility.InjectionAttempt("x=1"));
             Assert.True(Utility.InjectionAttempt("selection"));
+            Assert.True(Utility.InjectionAttempt("Selection"));
+            Assert.True(Utility.InjectionAttempt("Joe's"));
             Assert.False(Utility.InjectionAttempt("Groceries and fuel"));
             Assert.False(Utility.InjectionAttempt(null));
         }

@@ -83,7 +83,7 @@ namespace QuateRa.Databases
                 transaction = connection.BeginTransaction(isolationLevel);
                 transactionOpen = true;
             }
-            catch (DataException)
+            catch
             {
                 if (connection != null && connection.State != ConnectionState.Closed)
                 {

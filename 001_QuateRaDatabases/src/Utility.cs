@@ -5,9 +5,9 @@ namespace QuateRa.Databases
     public class Utility
     {
         /// <summary>
-        /// Returns true if the input contains any listed keyword or character. The match is
-        /// case-sensitive, so "SELECT" in capitals is not caught, and any text containing "select",
-        /// such as "selection", is flagged. Null or empty input returns false.
+        /// Returns true if the input contains any listed keyword or character. The match ignores
+        /// case, so "SELECT" is caught as "select" is, and any text containing "select", such as
+        /// "selection", is flagged. Null or empty input returns false.
         /// </summary>
         public static bool InjectionAttempt(string input)
         {
@@ -18,6 +18,7 @@ namespace QuateRa.Databases
 
             string[] commonInjection =
             {
+                "'",
                 "select",
                 "drop",
                 ";",
@@ -46,7 +47,7 @@ namespace QuateRa.Databases
 
             foreach (string s in commonInjection)
             {
-                if (input.Contains(s))
+                if (input.IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     return true;
                 }

@@ -311,10 +311,11 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 
 					if (category.TransferCollection != null)
 					{
-						// Set the FK to this object.
+						// Set the FK to this object on the transfers whose due-to end is not set yet;
+						// the other transfers already name their own ends.
 						foreach (var _transferDueTo in category.TransferCollection)
 						{
-							_transferDueTo.DueToId = category.CategoryId;
+							if (_transferDueTo.DueToId == 0) _transferDueTo.DueToId = category.CategoryId;
 						}
 
 						// Call 'Deep' save method/
@@ -327,10 +328,10 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 
 					if (category.TransferCollection != null)
 					{
-						// Set the FK to this object.
+						// Set the FK to this object on the transfers whose due-from end is not set yet.
 						foreach (var _transferDueFrom in category.TransferCollection)
 						{
-							_transferDueFrom.DueFromId = category.CategoryId;
+							if (_transferDueFrom.DueFromId == 0) _transferDueFrom.DueFromId = category.CategoryId;
 						}
 
 						// Call 'Deep' save method/

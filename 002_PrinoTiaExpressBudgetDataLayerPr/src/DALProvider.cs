@@ -58,11 +58,14 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		{
 			get
 			{
-				if (instance == null)
+				lock (syncRoot)
 				{
-					// Built on first access from the configured connection and database type, then
-					// reused for every later call.
-					instance = new DALProvider(GetConnectionString(), DataLayer.Properties.Settings.Default.DatabaseType);
+					if (instance == null)
+					{
+						// Built on first access from the configured connection and database type,
+						// then reused for every later call.
+						instance = new DALProvider(GetConnectionString(), DataLayer.Properties.Settings.Default.DatabaseType);
+					}
 				}
 				return instance;
 			}

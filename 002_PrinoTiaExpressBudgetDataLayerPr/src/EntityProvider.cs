@@ -513,20 +513,24 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
         /// <param name="entity"></param>
         protected virtual bool InsertOrUpdate(ITransactionManager transaction, EntityType entity)
         {
+            bool saved;
             if (entity.EntityState == EntityState.Added)
             {
-                this.PerformInsert(transaction, entity);
+                saved = this.PerformInsert(transaction, entity);
             }
             else
             {
-                this.PerformUpdate(transaction, entity);
+                saved = this.PerformUpdate(transaction, entity);
             }
 
-            // AcceptChanges runs even when the insert or update reported nothing written, and this
-            // method always returns true.
-            entity.AcceptChanges();
+            // Changes are accepted only when the insert or update wrote its row, so an entity
+            // that was not stored keeps its state and the result says so.
+            if (saved)
+            {
+                entity.AcceptChanges();
+            }
 
-            return true;
+            return saved;
         }
 
         private bool PerformUpdate(ITransactionManager transaction, EntityType entity)

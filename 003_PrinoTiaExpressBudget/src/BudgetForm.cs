@@ -150,9 +150,10 @@ namespace PrinoTia.ExpressBudget
         private void ShowCategories()
         {
             categoryPanel.SuspendLayout();
-            foreach (Control control in categoryPanel.Controls)
+            // Disposing a row takes it out of the panel, so the rows are disposed from the last.
+            for (int i = categoryPanel.Controls.Count - 1; i >= 0; i--)
             {
-                control.Dispose();
+                categoryPanel.Controls[i].Dispose();
             }
             categoryPanel.Controls.Clear();
 
@@ -219,6 +220,7 @@ namespace PrinoTia.ExpressBudget
         {
             CategoryOrderForm orderForm = new CategoryOrderForm();
             orderForm.ShowDialog(this);
+            orderForm.Dispose();
             ShowCategories();
         }
 
@@ -226,6 +228,7 @@ namespace PrinoTia.ExpressBudget
         {
             RegistrationForm registrationForm = new RegistrationForm();
             registrationForm.ShowDialog(this);
+            registrationForm.Dispose();
         }
 
         #endregion Event Handling

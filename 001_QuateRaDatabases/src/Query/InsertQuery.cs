@@ -58,7 +58,9 @@ namespace QuateRa.Databases.Query
             }
             else
             {
-                commandString = sb.ToString();
+                // Text with placeholder tokens is not cached, so a later call with a database
+                // builds text that the database can run.
+                return sb.ToString();
             }
 
             return commandString;

@@ -107,7 +107,9 @@ namespace QuateRa.Databases.Query
             }
             else
             {
-                commandString = sb.ToString();
+                // Text with placeholder tokens is not cached, so a later call with a database
+                // builds text that the database can run.
+                return sb.ToString();
             }
 
             return commandString;
@@ -143,9 +145,9 @@ namespace QuateRa.Databases.Query
             for (int i = 0; i < Tables.Count; i++)
             {
                 sb.Append(DelimiterPrefix);
-                // Unlike column names, table names are quoted whole, so a dotted table name ends
-                // up as one quoted identifier.
-                sb.Append(Tables[i]);
+                // Each dotted part is quoted separately, as for columns, so "schema.table" names a
+                // table in a schema.
+                sb.Append(Tables[i].Replace(".", DelimiterSuffix + "." + DelimiterPrefix));
                 sb.Append(DelimiterSuffix);
                 if (i != Tables.Count - 1)
                 {

@@ -34,9 +34,8 @@ namespace QuateRa.Databases.Query
         }
 
         /// <summary>
-        /// The built text is cached; later calls return it unchanged unless force is true, even if
-        /// columns, conditions or the database change. A cached text built without a database still
-        /// holds placeholder tokens.
+        /// The text built for a database is cached; later calls return it unchanged unless force is
+        /// true, even if columns, conditions or the database change.
         /// </summary>
         public override string GetStringCommand(IDatabase database, bool force)
         {
@@ -65,7 +64,9 @@ namespace QuateRa.Databases.Query
             }
             else
             {
-                commandString = sb.ToString();
+                // Text with placeholder tokens is not cached, so a later call with a database
+                // builds text that the database can run.
+                return sb.ToString();
             }
 
             return commandString;
@@ -77,9 +78,9 @@ namespace QuateRa.Databases.Query
             IDbCommand command = base.GetDbCommand(database, force, true);
             foreach (IColumnUpdate column in Updates)
             {
-                // Column assignments and NULL values are written straight into the text, so they
-                // get no parameter.
-                if (!column.ColumnAssignment && column.Value != "NULL")
+                // Column assignments, null values among them, are written straight into the text,
+                // so they get no parameter; any other value, the text "NULL" too, is a parameter.
+                if (!column.ColumnAssignment)
                 {
                     // The parameter name drops dots to match the placeholder written by
                     // GetColumnUpdates, so "t.name" becomes "tname".

@@ -417,6 +417,7 @@ namespace PrinoTia.ExpressBudget.Controls
 			transferForm.DataSource = DataSource;
 			transferForm.EntryDate = this.entryDate;
 			transferForm.ShowDialog( this );
+			transferForm.Dispose();
 			this.Cursor = Cursors.Default;
 		}
 
@@ -462,6 +463,7 @@ namespace PrinoTia.ExpressBudget.Controls
 				DebitDescriptionForm descriptionForm = new DebitDescriptionForm();
 				descriptionForm.ShowDialog( this );
 				debit.Description = descriptionForm.Description;
+				descriptionForm.Dispose();
 			}
 			debit.Amount = ( decimal ) this.debitCalcEdit.EditValue;
 			// Remaining is read after the new amount is applied; a negative value means this entry
@@ -485,6 +487,7 @@ namespace PrinoTia.ExpressBudget.Controls
 				{
 					RegistrationForm form = new RegistrationForm();
 					form.ShowDialog( this );
+					form.Dispose();
 				}
 			}
 			catch( Exception ex )
@@ -527,6 +530,10 @@ namespace PrinoTia.ExpressBudget.Controls
 			int height = this.defaultHeight;
 			if( this.DataSource.DebitCollection.Count > 0 )
 			{
+				// The old rows are disposed, which also takes them out of the panel, so their
+				// window handles are freed.
+				for( int i = this.debitScrollControl.Controls.Count - 1; i >= 0; i-- )
+					this.debitScrollControl.Controls[ i ].Dispose();
 				this.debitScrollControl.Controls.Clear();
 				// Starting at 10 leaves a 5-pixel margin above the first row and below the last,
 				// matching the +5 offset in each row's location.

@@ -124,7 +124,8 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 				}
 			}
 			// Raised once after the whole load instead of once per category.
-			OnPropertyChanged("Budget.TotalRemaining");
+			OnPropertyChanged("Budget.Spent");
+			OnPropertyChanged("Budget.Remaining");
 		}
 		#endregion
 

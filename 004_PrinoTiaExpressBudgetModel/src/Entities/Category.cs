@@ -73,26 +73,31 @@ namespace PrinoTia.ExpressBudget.Model.Entities
                     // empty collection instead of loading DueToId transfers only.
                     base.LazyLoadEnabled = false;
 
-                    // A cached collection is Loaded only after a real load or an assignment, so an
-                    // empty placeholder from the base getter still triggers the query.
-                    if (!base.TransferCollection.Loaded)
+                    try
                     {
-                        TransferCollection loaded = ServiceLocator.Instance.TransferProvider.GetByCategoryId(CategoryId);
-                        foreach (Transfer transfer in loaded)
+                        // A cached collection is Loaded only after a real load or an assignment, so
+                        // an empty placeholder from the base getter still triggers the query.
+                        if (!base.TransferCollection.Loaded)
                         {
-                            // A transfer may match on either side; the matching end is pointed at
-                            // this category.
-                            if (transfer.DueToId == CategoryId) transfer.DueToIdSource = this;
-                            else transfer.DueFromIdSource = this;
+                            TransferCollection loaded = ServiceLocator.Instance.TransferProvider.GetByCategoryId(CategoryId);
+                            foreach (Transfer transfer in loaded)
+                            {
+                                // A transfer may match on either side; the matching end is pointed
+                                // at this category.
+                                if (transfer.DueToId == CategoryId) transfer.DueToIdSource = this;
+                                else transfer.DueFromIdSource = this;
+                            }
+                            // The assignment goes through the overridden setter, so handlers are
+                            // attached to each transfer.
+                            TransferCollection = loaded;
                         }
-                        // The assignment goes through the overridden setter, so handlers are
-                        // attached to each transfer.
-                        TransferCollection = loaded;
                     }
-
-                    // This is restored to true without reading its earlier value; a throw above
-                    // would leave lazy loading off.
-                    base.LazyLoadEnabled = true;
+                    finally
+                    {
+                        // This is restored to true without reading its earlier value, also when
+                        // the load throws.
+                        base.LazyLoadEnabled = true;
+                    }
                 }
 
                 return base.TransferCollection;
@@ -126,9 +131,9 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 
         private void Collection_ListChanged(object sender, ListChangedEventArgs e)
         {
-            // Only deletions change totals here; additions are handled by subscribing to the new
-            // item, which raises nothing until its amount changes.
-            if (e.ListChangedType == ListChangedType.ItemDeleted)
+            // Additions and deletions change totals here; an added item is also subscribed to, so
+            // later changes to its amount raise them too.
+            if (e.ListChangedType == ListChangedType.ItemAdded || e.ListChangedType == ListChangedType.ItemDeleted)
             {
                 OnPropertyChanged("Category.Spent");
                 OnPropertyChanged("Category.Remaining");

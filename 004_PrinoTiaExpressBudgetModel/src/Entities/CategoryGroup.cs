@@ -54,8 +54,8 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 					category.PropertyChanged += item_PropertyChanged;
 				}
 
-				// Only removals go through ListChanged; added items are hooked through Added, so
-				// later edits on them still update the totals.
+				// Additions and removals go through ListChanged; added items are also hooked through
+				// Added, so later edits on them still update the totals.
 				CategoryCollection.Added += CategoryCollection_Added;
 				CategoryCollection.ListChanged += CategoryCollection_ListChanged;
 			}
@@ -63,7 +63,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 
 		private void CategoryCollection_ListChanged(object sender, ListChangedEventArgs e)
 		{
-			if (e.ListChangedType == ListChangedType.ItemDeleted)
+			if (e.ListChangedType == ListChangedType.ItemAdded || e.ListChangedType == ListChangedType.ItemDeleted)
 			{
 				OnPropertyChanged("CategoryGroup.Amount");
 				OnPropertyChanged("CategoryGroup.Spent");

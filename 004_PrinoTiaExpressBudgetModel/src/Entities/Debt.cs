@@ -12,11 +12,16 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 	{
 		/// <summary>
 		/// Standard amortization payment: P*r/(1-(1+r)^-n), where r is the annual percent rate over
-		/// 1200. Example: 1000 at 12% over 12 months gives r=0.01 and about 88.85. A zero rate
-		/// divides 0 by 0 and yields NaN, which Convert.ToDecimal rejects.
+		/// 1200. Example: 1000 at 12% over 12 months gives r=0.01 and about 88.85. At a zero rate
+		/// the formula divides 0 by 0, so the principal is spread evenly over the term instead.
 		/// </summary>
 		public decimal CalculateMinimumPayment(int term)
 		{
+			if (this.Rate == 0)
+			{
+				return this.Principal / term;
+			}
+
 			double monthlyInterest = Convert.ToDouble(this.Rate / 1200);
 
 			return this.Principal * Convert.ToDecimal(monthlyInterest / (1 - Math.Pow(1 + monthlyInterest, Convert.ToDouble(-1 * term))));

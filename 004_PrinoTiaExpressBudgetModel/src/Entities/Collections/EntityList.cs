@@ -140,11 +140,12 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 			}
 			catch
 			{
-				// On failure only an owned transaction is rolled back; a passed-in one is left for
-				// the caller, and the exception is rethrown either way.
+				// On failure only an owned transaction is rolled back and disposed; a passed-in one is
+				// left for the caller, and the exception is rethrown either way.
 				if (isNewTransaction)
 				{
 					transaction.Rollback();
+					transaction.Dispose();
 				}
 			
 				throw;
@@ -455,8 +456,10 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// <param name="direction">The direction.</param>
 		protected override void ApplySortCore(PropertyDescriptor prop, ListSortDirection direction)
 		{
-			// Sorts by the bound property's name in the requested direction.
+			// Sorts by the bound property's name in the requested direction, then tells bound views
+			// to show the new order.
 			this.Sort(new EntityComparer<T>(prop.Name, direction));
+			this.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 
 		/// <summary>

@@ -154,9 +154,9 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		}
 		
 		/// <summary>
-		/// Net transfer balance for one category. Transfers into categoryId add; every other
-		/// transfer in the list subtracts, whether or not it comes from that category. Example: in
-		/// 100, out 30 gives 70.
+		/// Net transfer balance for one category. Transfers into categoryId add, transfers out of it
+		/// subtract, and transfers between other categories count nothing. Example: in 100, out 30
+		/// gives 70.
 		/// </summary>
 		public decimal GetTotalAmount(int categoryId)
 		{
@@ -168,7 +168,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 				{
 					total += transfer.Amount;
 				}
-				else
+				else if (transfer.DueFromId == categoryId)
 				{
 					total -= transfer.Amount;
 				}

@@ -86,11 +86,10 @@ namespace PrinoTia.ExpressBudget.DataLayer
                 this.transaction = this.connection.BeginTransaction(isolationLevel);
                 this.transactionOpen = true;
             }
-            catch(System.Data.DataException)
+            catch
             {
-                // Only DataException is caught here. If opening or beginning fails with it, the
-                // connection is closed and the exception is rethrown, so the manager stays not
-                // open.
+                // If opening or beginning fails, the connection is closed and the exception is
+                // rethrown, so the manager stays not open.
                 if(connection != null && this.connection.State != ConnectionState.Closed)
                 {
                     this.connection.Close();

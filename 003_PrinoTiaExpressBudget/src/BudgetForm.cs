@@ -155,7 +155,6 @@ namespace PrinoTia.ExpressBudget
             {
                 categoryPanel.Controls[i].Dispose();
             }
-            categoryPanel.Controls.Clear();
 
             foreach (CategoryGroup group in Budget.Current.CategoryGroupCollection)
             {

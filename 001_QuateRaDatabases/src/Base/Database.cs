@@ -692,7 +692,7 @@ namespace QuateRa.Databases.Base
 		/// <summary>
 		///		Prepares a command based on the command object and a connection object
 		/// </summary>
-		protected void PrepareCommand(IDbCommand command, IDbConnection connectionString)
+		protected void PrepareCommand(IDbCommand command, IDbConnection connection)
 		{
 			// Make sure we have these
 			if(command == null)
@@ -700,13 +700,13 @@ namespace QuateRa.Databases.Base
 				throw new ArgumentNullException("command");
 			}
 			
-			if (connectionString == null)
+			if (connection == null)
 			{
-				throw new ArgumentNullException("connectionString");
+				throw new ArgumentNullException("connection");
 			}
 
 			// Set the connection part of the command
-			command.Connection = connectionString;
+			command.Connection = connection;
 		}
 
 		/// <summary>

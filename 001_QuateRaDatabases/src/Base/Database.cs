@@ -136,7 +136,7 @@ namespace QuateRa.Databases.Base
         /// <summary>
         ///		Executes the specified stored procedure with the specified parameters and returns the number of rows affected
         /// </summary>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An integer representing the number of rows effected.</returns>
         public virtual int ExecuteNonQuery(string storedProcedureName, params object[] parameterValues)
@@ -154,7 +154,7 @@ namespace QuateRa.Databases.Base
         ///		returns the number of rows affected
         /// </summary>
         /// <param name="transaction">The transaction to use for this execution.</param>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An integer representing the number of rows effected.</returns>
         public virtual int ExecuteNonQuery(IDbTransaction transaction, string storedProcedureName, params object[] parameterValues)
@@ -258,7 +258,7 @@ namespace QuateRa.Databases.Base
         ///		Executes the specified stored procedure with the specified parameters and returns 
         ///		a DataReader containing the results
         /// </summary>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An IDataReader containing the results of the query.</returns>
         public virtual IDataReader ExecuteDataReader(string storedProcedureName, params object[] parameterValues)
@@ -274,7 +274,7 @@ namespace QuateRa.Databases.Base
         ///		Executes the specified stored procedure with the specified parameters and returns 
         ///		a DataReader containing the results
         /// </summary>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An IDataReader containing the results of the query.</returns>
         public virtual IDataReader ExecuteDataReader(IDbTransaction transaction, string storedProcedureName, params object[] parameterValues)
@@ -387,7 +387,7 @@ namespace QuateRa.Databases.Base
         ///		Executes the specified stored procedure with the specified parameters and returns 
         ///		a DataSet containing the results
         /// </summary>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An DataSet containing the results of the query.</returns>
         public virtual DataSet ExecuteDataSet(string storedProcedureName, params object[] parameterValues)
@@ -404,7 +404,7 @@ namespace QuateRa.Databases.Base
         ///		a DataSet containing the results
         /// </summary>
         /// <param name="transaction">The transaction to use for this execution.</param>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An DataSet containing the results of the query.</returns>
         public virtual DataSet ExecuteDataSet(IDbTransaction transaction, string storedProcedureName, params object[] parameterValues)
@@ -540,7 +540,7 @@ namespace QuateRa.Databases.Base
         ///		Executes the specified stored procedure with the specified parameters and returns
         ///		the scalar value that results form execution
         /// </summary>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An object representing the result of the query.</returns>
         public virtual object ExecuteScalar(string storedProcedureName, params object[] parameterValues)
@@ -558,7 +558,7 @@ namespace QuateRa.Databases.Base
         ///		the scalar value that results form execution
         /// </summary>
         /// <param name="transaction">The transaction to use for this execution.</param>
-        /// <param name="storedProcedure">The procedure to execute.</param>
+        /// <param name="storedProcedureName">The procedure to execute.</param>
         /// <param name="parameterValues">The parameters required for the procedure.</param>
         /// <returns>An object representing the result of the query.</returns>
         public virtual object ExecuteScalar(IDbTransaction transaction, string storedProcedureName, params object[] parameterValues)

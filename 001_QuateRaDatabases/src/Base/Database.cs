@@ -101,12 +101,12 @@ namespace QuateRa.Databases.Base
         public abstract IDbDataAdapter CreateAdapter();
 
         /// <summary>
-		///		Creates a new IDbDataParameter objext for this database
+		///		Creates a new IDbDataParameter object for this database
 		/// </summary>
 		public abstract IDbDataParameter CreateParameter(string parameterName, object parameterValue, DbType parameterType);
 
         /// <summary>
-        ///		Creates a new IDbDataParameter objext for this database
+        ///		Creates a new IDbDataParameter object for this database
         /// </summary>
         public abstract IDbDataParameter CreateParameter(string parameterName, object parameterValue);
 		#endregion
@@ -788,7 +788,7 @@ namespace QuateRa.Databases.Base
 			// Build the parameter list
 			builder.Append(GetParameterList(parameterCount));
 
-			// Retrun the result
+			// Return the result
 			return builder.ToString();
 		}
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using PrinoTia.ExpressBudget.Model.Entities;
 using QuateRa.Databases;
 using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Query;

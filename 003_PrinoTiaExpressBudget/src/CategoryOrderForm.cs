@@ -1,5 +1,3 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
 using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;

@@ -97,7 +97,7 @@ namespace PrinoTia.ExpressBudget.Tests
         {
             using (BudgetForm form = Ui.ShowBudgetForm())
             {
-                Ui.Answering(() => ((ToolStripMenuItem)form.MainMenuStrip.Items[0]).PerformClick(), order =>
+                Ui.Answering(() => form.MainMenuStrip.Items[0].PerformClick(), order =>
                 {
                     ListBox groups = Ui.Find<ListBox>(order, "groupListBoxControl");
                     Button up = Ui.Find<Button>(order, "upButton");
@@ -131,7 +131,7 @@ namespace PrinoTia.ExpressBudget.Tests
         {
             using (BudgetForm form = Ui.ShowBudgetForm())
             {
-                Ui.Answering(() => ((ToolStripMenuItem)form.MainMenuStrip.Items[1]).PerformClick(), registration =>
+                Ui.Answering(() => form.MainMenuStrip.Items[1].PerformClick(), registration =>
                 {
                     Button validate = Ui.Find<Button>(registration, "validateButton");
                     Ui.Answering(validate.PerformClick, Ui.Message("Your email address is required.", DialogResult.OK));

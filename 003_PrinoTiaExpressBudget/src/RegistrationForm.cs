@@ -1,12 +1,8 @@
 using System;
 using System.Windows.Forms;
-using System.Drawing;
 using DevExpress.XtraEditors;
-using Req = PrinoTia.ExpressBudget.Properties.Resources;
-using UnauthorizedAccessException = System.UnauthorizedAccessException;
-using System.ComponentModel;
+using Resources = PrinoTia.ExpressBudget.Properties.Resources;
 using System.Diagnostics;
-using System.Windows.Forms.VisualStyles;
 
 namespace PrinoTia.ExpressBudget
 {
@@ -61,15 +57,15 @@ namespace PrinoTia.ExpressBudget
           this.GetCDKey(),
           Application.ProductVersion);
         XtraMessageBox.Show(String.Format(
-          Req.MessageRegistrationComplete,
-          Environment.NewLine), Req.CaptionRegistrationComplete);
+          Resources.MessageRegistrationComplete,
+          Environment.NewLine), Resources.CaptionRegistrationComplete);
         this.Close();
       }
       catch (UnauthorizedAccessException)
       {
         XtraMessageBox.Show(String.Format(
-          Req.MessageRegistrationFailed,
-          Environment.NewLine), Req.CaptionRegistrationFailed);
+          Resources.MessageRegistrationFailed,
+          Environment.NewLine), Resources.CaptionRegistrationFailed);
       }
       catch (Exception ex)
       {

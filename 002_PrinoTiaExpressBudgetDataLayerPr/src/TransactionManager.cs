@@ -1,6 +1,5 @@
 using System;
 using PrinoTia.ExpressBudget.Model.Providers;
-using System.Data.SqlClient;
 using System.Data;
 using QuateRa.Databases;
 using DbInterfaces = QuateRa.Databases.Interfaces;

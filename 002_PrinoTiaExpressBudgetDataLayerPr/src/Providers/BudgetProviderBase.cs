@@ -1,9 +1,5 @@
 using System;
-using System.Data.SqlClient;
-using QuateRa.Databases;
-using QuateRa.Databases.Query;
 using QuateRa.Databases.Interfaces.Query;
-using DbInterfaces = QuateRa.Databases.Interfaces;
 
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities;

@@ -1,5 +1,3 @@
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Providers;
 
 namespace PrinoTia.ExpressBudget.DataLayer.Providers

@@ -1,10 +1,8 @@
 namespace PrinoTia.ExpressBudget.DataLayer.Providers {
 	using System;
 	using System.Data;
-	using System.Data.Common;
 	using PrinoTia.ExpressBudget.Model.Entities;
 	using PrinoTia.ExpressBudget.Model.Entities.Base;
-	using PrinoTia.ExpressBudget.Model.Entities.Collections;
 	using PrinoTia.ExpressBudget.Model.Providers;
 
 	/// <summary>

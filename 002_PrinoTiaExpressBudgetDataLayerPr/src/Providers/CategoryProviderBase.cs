@@ -2,7 +2,6 @@
 
 using System;
 using System.Data;
-using System.Data.SqlTypes;
 
 using QuateRa.Databases.Interfaces.Query;
 using QuateRa.Databases.Query;

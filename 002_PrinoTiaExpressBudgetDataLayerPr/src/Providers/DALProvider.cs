@@ -1,9 +1,6 @@
 using System;
-using System.Reflection;
 using System.Web;
 using System.Web.Configuration;
-using QuateRa.Databases;
-using QuateRa.Databases.Interfaces;
 using PrinoTia.ExpressBudget.Model.Providers;
 
 namespace PrinoTia.ExpressBudget.DataLayer.Providers

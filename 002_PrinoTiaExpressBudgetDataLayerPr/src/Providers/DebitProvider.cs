@@ -1,5 +1,4 @@
 using System;
-using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Interfaces.Query;
 using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;

@@ -1,11 +1,7 @@
 using System;
-using System.ComponentModel;
 using System.Data;
-using QuateRa.Databases;
 using QuateRa.Databases.Query;
-using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Interfaces.Query;
-using PrinoTia.ExpressBudget.Model;
 using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Providers;

@@ -1,7 +1,5 @@
 namespace PrinoTia.ExpressBudget.DataLayer.Providers
 {
-    using PrinoTia.ExpressBudget.Model.Entities;
-    using PrinoTia.ExpressBudget.Model.Entities.Collections;
     using PrinoTia.ExpressBudget.Model.Providers;
     
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using PrinoTia.ExpressBudget.DataLayer.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Providers;

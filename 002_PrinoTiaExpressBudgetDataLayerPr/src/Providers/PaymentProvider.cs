@@ -1,7 +1,4 @@
 using PrinoTia.ExpressBudget.Model.Providers;
-using PrinoTia.ExpressBudget.DataLayer;
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 
 namespace PrinoTia.ExpressBudget.DataLayer.Providers
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
-using System.Data.SqlTypes;
-using QuateRa.Databases;
 using QuateRa.Databases.Interfaces.Query;
 using QuateRa.Databases.Query;
 using PrinoTia.ExpressBudget.Model.Entities;

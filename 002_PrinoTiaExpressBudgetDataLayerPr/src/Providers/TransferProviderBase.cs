@@ -8,7 +8,6 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 
     using QuateRa.Databases.Query;
     using QuateRa.Databases.Interfaces.Query;
-    using QuateRa.Databases.Interfaces;
 
     public abstract class TransferProviderBase : EntityProvider<
         Transfer,

@@ -38,7 +38,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		{
 			// A null transaction manager is passed through, leaving GetList to run the query
 			// without enlisting in a caller's transaction.
-			return GetByCategoryId((ITransactionManager)null, categoryId);
+			return GetByCategoryId(null, categoryId);
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		/// </returns>
 		public virtual DebitCollection GetByCategoryGroupId(int categoryGroupId)
 		{
-			return GetByCategoryGroupId((ITransactionManager)null, categoryGroupId);
+			return GetByCategoryGroupId(null, categoryGroupId);
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		/// </returns>
 		public virtual DebitCollection GetByBudgetId(int budgetId)
 		{
-			return GetByBudgetId((ITransactionManager)null, budgetId);
+			return GetByBudgetId(null, budgetId);
 		}
 
 		/// <summary>
@@ -142,7 +142,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		/// </returns>
 		public virtual DebitCollection GetByCategoryIdAndDate(int categoryId, DateTime date)
 		{
-			return GetByCategoryIdAndDate((ITransactionManager)null, categoryId, date);
+			return GetByCategoryIdAndDate(null, categoryId, date);
 		}
 
 		/// <summary>
@@ -193,66 +193,66 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			query.Table = TableName;
 			// Only fields reported by IsChanged are added, so an entity with no changes yields an
 			// update with an empty set list but still filtered by DebitId.
-			if (((DebitBase)entity).IsChanged("BudgetId"))
+			if (entity.IsChanged("BudgetId"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.BudgetId,
-							Convert.ToString(((DebitBase)entity).BudgetId),
+							Convert.ToString(entity.BudgetId),
 							DbType.Int32,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("CategoryId"))
+			if (entity.IsChanged("CategoryId"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.CategoryId,
-							Convert.ToString(((DebitBase)entity).CategoryId),
+							Convert.ToString(entity.CategoryId),
 							DbType.Int32,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("CategoryGroupId"))
+			if (entity.IsChanged("CategoryGroupId"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.CategoryGroupId,
-							Convert.ToString(((DebitBase)entity).CategoryGroupId),
+							Convert.ToString(entity.CategoryGroupId),
 							DbType.Int32,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("Date"))
+			if (entity.IsChanged("Date"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.Date,
-							Convert.ToString(((DebitBase)entity).Date),
+							Convert.ToString(entity.Date),
 							DbType.DateTime,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("Amount"))
+			if (entity.IsChanged("Amount"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.Amount,
-							Convert.ToString(((DebitBase)entity).Amount),
+							Convert.ToString(entity.Amount),
 							DbType.Decimal,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("Description"))
+			if (entity.IsChanged("Description"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.Description,
-							Convert.ToString(((DebitBase)entity).Description),
+							Convert.ToString(entity.Description),
 							DbType.AnsiString,
 							false));
 			}
-			if (((DebitBase)entity).IsChanged("Flags"))
+			if (entity.IsChanged("Flags"))
 			{
 				query.Updates.Add(
 						new ColumnUpdate(
 							DebitBase.Columns.Flags,
-							Convert.ToString(((DebitBase)entity).Flags),
+							Convert.ToString(entity.Flags),
 							DbType.Int32,
 							false));
 			}
@@ -262,7 +262,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			query.Where.AddCondition(
 					DebitBase.Columns.DebitId,
 					ComparisonOperator.Equal,
-					Convert.ToString(((DebitBase)entity).DebitId));
+					Convert.ToString(entity.DebitId));
 
 			return query;
 		}
@@ -279,33 +279,33 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.BudgetId,
-				Convert.ToString(((DebitBase)entity).BudgetId)));
+				Convert.ToString(entity.BudgetId)));
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.CategoryId,
-				Convert.ToString(((DebitBase)entity).CategoryId)));
+				Convert.ToString(entity.CategoryId)));
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.CategoryGroupId,
-				Convert.ToString(((DebitBase)entity).CategoryGroupId)));
+				Convert.ToString(entity.CategoryGroupId)));
 
 			// The date goes in as text from Convert.ToString, which follows the current culture,
 			// so its format depends on the culture the process runs under.
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.Date,
-				Convert.ToString(((DebitBase)entity).Date)));
+				Convert.ToString(entity.Date)));
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.Amount,
-				Convert.ToString(((DebitBase)entity).Amount)));
+				Convert.ToString(entity.Amount)));
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.Description,
-				Convert.ToString(((DebitBase)entity).Description)));
+				Convert.ToString(entity.Description)));
 
 			query.Inserts.Add(new ColumnInsert(
 				Debit.Columns.Flags,
-				Convert.ToString(((DebitBase)entity).Flags)));
+				Convert.ToString(entity.Flags)));
 
 			return query;
 		}
@@ -326,21 +326,21 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 				// and a later update sends only what the caller edits.
 				debit.IsDbOperating = true;
 
-				((DebitBase)debit).DebitId = Convert.IsDBNull(reader["DebitId"]) ?
+				debit.DebitId = Convert.IsDBNull(reader["DebitId"]) ?
 						(int)0 : (int)reader["DebitId"];
-				((DebitBase)debit).BudgetId = Convert.IsDBNull(reader["BudgetId"]) ?
+				debit.BudgetId = Convert.IsDBNull(reader["BudgetId"]) ?
 						(int)0 : (int)reader["BudgetId"];
-				((DebitBase)debit).CategoryId = Convert.IsDBNull(reader["CategoryId"]) ?
+				debit.CategoryId = Convert.IsDBNull(reader["CategoryId"]) ?
 						(int)0 : (int)reader["CategoryId"];
-				((DebitBase)debit).CategoryGroupId = Convert.IsDBNull(reader["CategoryGroupId"]) ?
+				debit.CategoryGroupId = Convert.IsDBNull(reader["CategoryGroupId"]) ?
 						(int)0 : (int)reader["CategoryGroupId"];
-				((DebitBase)debit).Date = Convert.IsDBNull(reader["Date"]) ?
+				debit.Date = Convert.IsDBNull(reader["Date"]) ?
 						DateTime.MinValue : (DateTime)reader["Date"];
-				((DebitBase)debit).Amount = Convert.IsDBNull(reader["Amount"]) ?
+				debit.Amount = Convert.IsDBNull(reader["Amount"]) ?
 						0.0m : (decimal)reader["Amount"];
-				((DebitBase)debit).Description = Convert.IsDBNull(reader["Description"]) ?
+				debit.Description = Convert.IsDBNull(reader["Description"]) ?
 						(string)null : (string)reader["Description"];
-				((DebitBase)debit).Flags = Convert.IsDBNull(reader["Flags"]) ?
+				debit.Flags = Convert.IsDBNull(reader["Flags"]) ?
 						(int)0 : (int)reader["Flags"];
 				debit.IsDbOperating = false;
 				// Without this, every field set above would count as changed, and saving an

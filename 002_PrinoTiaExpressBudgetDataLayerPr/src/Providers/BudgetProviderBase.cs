@@ -81,11 +81,11 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
                 
                 // A NULL column is read as 0 or an empty string, so a NULL in the database cannot
                 // be told apart from a stored zero or empty value.
-                entity.BudgetId = Convert.IsDBNull(reader["BudgetId"]) ? (int)0 : (System.Int32)reader["BudgetId"];
-                entity.Name = Convert.IsDBNull(reader["Name"]) ? (string)string.Empty : (System.String)reader["Name"];
+                entity.BudgetId = Convert.IsDBNull(reader["BudgetId"]) ? 0 : (System.Int32)reader["BudgetId"];
+                entity.Name = Convert.IsDBNull(reader["Name"]) ? string.Empty : (System.String)reader["Name"];
                 entity.MonthlyIncome = Convert.IsDBNull(reader["MonthlyIncome"]) ? 0.0m : (System.Decimal)reader["MonthlyIncome"];
                 entity.YearlyIncreaseRate = Convert.IsDBNull(reader["YearlyIncreaseRate"]) ? 0.0m : (System.Decimal)reader["YearlyIncreaseRate"];
-                entity.Flags = Convert.IsDBNull(reader["Flags"]) ? (int)0 : (System.Int32)reader["Flags"];
+                entity.Flags = Convert.IsDBNull(reader["Flags"]) ? 0 : (System.Int32)reader["Flags"];
                 entity.IsDbOperating = false;
                 // Marks the freshly loaded values as unchanged, so a later update sends only
                 // fields the caller edits afterwards.

@@ -95,11 +95,11 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers {
                 t.IsDbOperating = true;
                 // A NULL column loads as 0, or as an empty string for Description, so it cannot be
                 // told apart from a stored 0 or empty string.
-                t.CategoryGroupId = (Convert.IsDBNull(reader["CategoryGroupId"]))?(int)0:(System.Int32)reader["CategoryGroupId"];
-                t.BudgetId = (Convert.IsDBNull(reader["BudgetId"]))?(int)0:(System.Int32)reader["BudgetId"];
+                t.CategoryGroupId = (Convert.IsDBNull(reader["CategoryGroupId"]))?0:(System.Int32)reader["CategoryGroupId"];
+                t.BudgetId = (Convert.IsDBNull(reader["BudgetId"]))?0:(System.Int32)reader["BudgetId"];
                 t.Description = (Convert.IsDBNull(reader["Description"]))?string.Empty:(System.String)reader["Description"];
-                t.SortOrder = (Convert.IsDBNull(reader["SortOrder"]))?(int)0:(System.Int32)reader["SortOrder"];
-                t.Flags = (Convert.IsDBNull(reader["Flags"]))?(int)0:(System.Int32)reader["Flags"];
+                t.SortOrder = (Convert.IsDBNull(reader["SortOrder"]))?0:(System.Int32)reader["SortOrder"];
+                t.Flags = (Convert.IsDBNull(reader["Flags"]))?0:(System.Int32)reader["Flags"];
                 t.IsDbOperating = false;
                 // The loaded entity starts with no changed fields, so a later update writes only
                 // the fields edited after loading.

@@ -232,7 +232,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			}
 			else
 			{
-				return (string)DataLayer.Properties.Settings.Default[DataLayer.Properties.Settings.Default.ActiveConnection];
+				return DataLayer.Properties.Settings.Default[DataLayer.Properties.Settings.Default.ActiveConnection];
 			}	
 		}
 

@@ -327,21 +327,21 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 				debit.IsDbOperating = true;
 
 				debit.DebitId = Convert.IsDBNull(reader["DebitId"]) ?
-						(int)0 : (int)reader["DebitId"];
+						0 : (int)reader["DebitId"];
 				debit.BudgetId = Convert.IsDBNull(reader["BudgetId"]) ?
-						(int)0 : (int)reader["BudgetId"];
+						0 : (int)reader["BudgetId"];
 				debit.CategoryId = Convert.IsDBNull(reader["CategoryId"]) ?
-						(int)0 : (int)reader["CategoryId"];
+						0 : (int)reader["CategoryId"];
 				debit.CategoryGroupId = Convert.IsDBNull(reader["CategoryGroupId"]) ?
-						(int)0 : (int)reader["CategoryGroupId"];
+						0 : (int)reader["CategoryGroupId"];
 				debit.Date = Convert.IsDBNull(reader["Date"]) ?
 						DateTime.MinValue : (DateTime)reader["Date"];
 				debit.Amount = Convert.IsDBNull(reader["Amount"]) ?
 						0.0m : (decimal)reader["Amount"];
 				debit.Description = Convert.IsDBNull(reader["Description"]) ?
-						(string)null : (string)reader["Description"];
+						null : (string)reader["Description"];
 				debit.Flags = Convert.IsDBNull(reader["Flags"]) ?
-						(int)0 : (int)reader["Flags"];
+						0 : (int)reader["Flags"];
 				debit.IsDbOperating = false;
 				// Without this, every field set above would count as changed, and saving an
 				// unedited entity would rewrite all columns.

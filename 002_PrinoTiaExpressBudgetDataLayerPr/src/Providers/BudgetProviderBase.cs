@@ -108,13 +108,13 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
                 throw new ArgumentException("entity is not a valid type.");
 
             entity.IsDbOperating = true;
-            bool success = false;
+            bool localTransaction = false;
 
-            // Here success only records that this call owns the transaction; it does not report
-            // the outcome, and the method returns true whenever no exception escapes.
+            // Only a transaction opened here is committed or rolled back here; the method returns
+            // true whenever no exception escapes.
             if( transaction == null ) 
             {
-                success = true;
+                localTransaction = true;
                 transaction = DALProvider.Instance.CreateTransaction();
                 transaction.BeginTransaction(System.Data.IsolationLevel.ReadCommitted);
             }
@@ -188,14 +188,14 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
                     }
                 }
 
-				if( success)
+				if( localTransaction)
 				{	
 					transaction.Commit();
 				}
 			}
 			catch( Exception )
             {
-				if( success )
+				if( localTransaction )
 					transaction.Rollback();
 				throw;
 			}

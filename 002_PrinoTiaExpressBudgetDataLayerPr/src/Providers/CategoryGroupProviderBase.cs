@@ -89,22 +89,22 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers {
 
         protected override void Fill(IDataReader reader, CategoryGroupCollection entities) {
             while (reader.Read()) {
-                CategoryGroup t = new CategoryGroup();
+                CategoryGroup entity = new CategoryGroup();
                 // While the flag is set, the values assigned below come from the store, not from
                 // user edits.
-                t.IsDbOperating = true;
+                entity.IsDbOperating = true;
                 // A NULL column loads as 0, or as an empty string for Description, so it cannot be
                 // told apart from a stored 0 or empty string.
-                t.CategoryGroupId = (Convert.IsDBNull(reader["CategoryGroupId"]))?0:(System.Int32)reader["CategoryGroupId"];
-                t.BudgetId = (Convert.IsDBNull(reader["BudgetId"]))?0:(System.Int32)reader["BudgetId"];
-                t.Description = (Convert.IsDBNull(reader["Description"]))?string.Empty:(System.String)reader["Description"];
-                t.SortOrder = (Convert.IsDBNull(reader["SortOrder"]))?0:(System.Int32)reader["SortOrder"];
-                t.Flags = (Convert.IsDBNull(reader["Flags"]))?0:(System.Int32)reader["Flags"];
-                t.IsDbOperating = false;
+                entity.CategoryGroupId = (Convert.IsDBNull(reader["CategoryGroupId"]))?0:(System.Int32)reader["CategoryGroupId"];
+                entity.BudgetId = (Convert.IsDBNull(reader["BudgetId"]))?0:(System.Int32)reader["BudgetId"];
+                entity.Description = (Convert.IsDBNull(reader["Description"]))?string.Empty:(System.String)reader["Description"];
+                entity.SortOrder = (Convert.IsDBNull(reader["SortOrder"]))?0:(System.Int32)reader["SortOrder"];
+                entity.Flags = (Convert.IsDBNull(reader["Flags"]))?0:(System.Int32)reader["Flags"];
+                entity.IsDbOperating = false;
                 // The loaded entity starts with no changed fields, so a later update writes only
                 // the fields edited after loading.
-                t.AcceptChanges();
-                entities.Add(t);
+                entity.AcceptChanges();
+                entities.Add(entity);
             }
         }
 

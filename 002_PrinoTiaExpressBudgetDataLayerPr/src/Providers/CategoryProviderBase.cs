@@ -208,12 +208,11 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		public override bool DeepSave(ITransactionManager transaction, Category entity)
 		{
 			if (entity == null) throw new System.ArgumentNullException("entity", "The argument Category, can not be null.");
-			var category = entity as Category;
-			if (category == null) throw new System.ArgumentException("entity is not a valid type.");
+			if (!(entity is Category)) throw new System.ArgumentException("entity is not a valid type.");
 
 			// Flag the entity as being written for the whole save; the finally block clears it
 			// even when a step throws.
-			category.IsDbOperating = true;
+			entity.IsDbOperating = true;
 			// Open a transaction only when the caller passed none. Only that local transaction is
 			// committed or rolled back here. A caller's transaction is left for the caller to
 			// finish.
@@ -229,45 +228,45 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			{
 				// For a deleted category the child rows are removed before the parent row. For any
 				// other state the parent is saved first and the children after it.
-				if (category.EntityState == EntityState.Deleted)
+				if (entity.EntityState == EntityState.Deleted)
 				{
 					#region Delete Debit objects
 
 					// A null collection means the debits were never loaded, so they are neither
 					// deleted nor saved.
-					if (category.DebitCollection != null)
+					if (entity.DebitCollection != null)
 					{
 						// Delete all childs.
-						((EntityList<Debit>)category.DebitCollection).DeleteAll();
+						entity.DebitCollection.DeleteAll();
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.DebitProvider.DeepSave(transaction, category.DebitCollection);
+						DALProvider.Instance.DebitProvider.DeepSave(transaction, entity.DebitCollection);
 					}
 
 					#endregion Debit objects
 
 					#region Delete Transfer objects
 
-					if (category.TransferCollection != null)
+					if (entity.TransferCollection != null)
 					{
 						// Delete all childs.
-						((EntityList<Transfer>)category.TransferCollection).DeleteAll();
+						entity.TransferCollection.DeleteAll();
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.TransferProvider.DeepSave(transaction, category.TransferCollection);
+						DALProvider.Instance.TransferProvider.DeepSave(transaction, entity.TransferCollection);
 					}
 
 					#endregion Transfer objects
 
 					#region Delete Transfer objects
 
-					if (category.TransferCollection != null)
+					if (entity.TransferCollection != null)
 					{
 						// Delete all childs.
-						((EntityList<Transfer>)category.TransferCollection).DeleteAll();
+						entity.TransferCollection.DeleteAll();
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.TransferProvider.DeepSave(transaction, category.TransferCollection);
+						DALProvider.Instance.TransferProvider.DeepSave(transaction, entity.TransferCollection);
 					}
 
 					#endregion Transfer objects
@@ -290,51 +289,51 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 
 					#region Save with Debit
 
-					if (category.DebitCollection != null)
+					if (entity.DebitCollection != null)
 					{
 						// Set the FK to this object.
-						foreach (var _debit in category.DebitCollection)
+						foreach (var _debit in entity.DebitCollection)
 						{
 							// Every debit is pointed at this category before its save, including
 							// debits moved here from another category.
-							_debit.CategoryId = category.CategoryId;
+							_debit.CategoryId = entity.CategoryId;
 						}
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.DebitProvider.DeepSave(transaction, category.DebitCollection);
+						DALProvider.Instance.DebitProvider.DeepSave(transaction, entity.DebitCollection);
 					}
 
 					#endregion Save with Debit
 
 					#region Save with Transfer
 
-					if (category.TransferCollection != null)
+					if (entity.TransferCollection != null)
 					{
 						// Set the FK to this object on the transfers whose due-to end is not set yet;
 						// the other transfers already name their own ends.
-						foreach (var _transferDueTo in category.TransferCollection)
+						foreach (var _transferDueTo in entity.TransferCollection)
 						{
-							if (_transferDueTo.DueToId == 0) _transferDueTo.DueToId = category.CategoryId;
+							if (_transferDueTo.DueToId == 0) _transferDueTo.DueToId = entity.CategoryId;
 						}
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.TransferProvider.DeepSave(transaction, category.TransferCollection);
+						DALProvider.Instance.TransferProvider.DeepSave(transaction, entity.TransferCollection);
 					}
 
 					#endregion Save with Transfer
 
 					#region Save with Transfer
 
-					if (category.TransferCollection != null)
+					if (entity.TransferCollection != null)
 					{
 						// Set the FK to this object on the transfers whose due-from end is not set yet.
-						foreach (var _transferDueFrom in category.TransferCollection)
+						foreach (var _transferDueFrom in entity.TransferCollection)
 						{
-							if (_transferDueFrom.DueFromId == 0) _transferDueFrom.DueFromId = category.CategoryId;
+							if (_transferDueFrom.DueFromId == 0) _transferDueFrom.DueFromId = entity.CategoryId;
 						}
 
 						// Call 'Deep' save method/
-						DALProvider.Instance.TransferProvider.DeepSave(transaction, category.TransferCollection);
+						DALProvider.Instance.TransferProvider.DeepSave(transaction, entity.TransferCollection);
 					}
 
 					#endregion Save with Transfer
@@ -364,7 +363,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 			}
 			finally
 			{
-				category.IsDbOperating = false;
+				entity.IsDbOperating = false;
 			}
 
 			return true;

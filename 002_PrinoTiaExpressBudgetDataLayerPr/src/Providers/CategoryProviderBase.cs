@@ -200,7 +200,7 @@ namespace PrinoTia.ExpressBudget.DataLayer.Providers
 		#region DeepSave Methods
 
 		/// <summary>
-		/// Deep Saves the CategoryCollection.
+		/// Deep Saves the Category.
 		/// </summary>
 		/// <param name="transaction">A <see cref="PrinoTia.ExpressBudget.Model.Providers.ITransactionManager"/> instance.</param>
 		/// <param name="entity">A <see cref="Category"/> instance.</param>

@@ -11,7 +11,7 @@ using PrinoTia.ExpressBudget.Model.Entities.Collections;
 namespace PrinoTia.ExpressBudget.DataLayer.Providers
 {
 	/// <summary>
-	///	This class is the base class for any <see cref="PaymentProviderBase"/> implementation.
+	///	This class is the base class for any <see cref="PaymentProvider"/> implementation.
 	///	It exposes public methods for the CRUD support.
 	/// </summary>
 	/// <remarks>

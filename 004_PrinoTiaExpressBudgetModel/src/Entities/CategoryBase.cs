@@ -6,7 +6,6 @@ using System.Data;
 using System.Xml.Serialization;
 
 using PrinoTia.ExpressBudget.Model.Providers;
-using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Properties;

@@ -1,5 +1,4 @@
 using System;
-using PrinoTia.ExpressBudget.Model.Entities;
 
 namespace PrinoTia.ExpressBudget.Model.DataModeling
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using PrinoTia.ExpressBudget.Model.DataModeling;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Properties;

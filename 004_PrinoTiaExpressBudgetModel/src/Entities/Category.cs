@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 
 namespace PrinoTia.ExpressBudget.Model.Entities

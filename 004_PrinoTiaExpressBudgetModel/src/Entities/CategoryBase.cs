@@ -2,7 +2,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.Data;
 using System.Xml.Serialization;
 
 using PrinoTia.ExpressBudget.Model.Providers;

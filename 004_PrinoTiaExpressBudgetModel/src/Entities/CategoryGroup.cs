@@ -1,11 +1,5 @@
 using System;
-using System.Xml.Serialization;
 using System.ComponentModel;
-using System.ComponentModel.Design;
-using System.Runtime.CompilerServices;
-using PrinoTia.ExpressBudget.Model;
-using PrinoTia.ExpressBudget.Model.Properties;
-using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 

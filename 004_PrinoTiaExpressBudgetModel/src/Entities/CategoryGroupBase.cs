@@ -1,11 +1,7 @@
 using System;
 using System.Xml.Serialization;
-using System.Data;
 using System.ComponentModel;
-using System.ComponentModel.Design;
 using System.Globalization;
-using System.Runtime.CompilerServices;
-using PrinoTia.ExpressBudget.Model;
 using PrinoTia.ExpressBudget.Model.Properties;
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Base;

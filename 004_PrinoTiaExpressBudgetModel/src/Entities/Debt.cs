@@ -1,6 +1,4 @@
 using System;
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Base;
 
 namespace PrinoTia.ExpressBudget.Model.Entities
 {

@@ -1,10 +1,8 @@
 using System;
-using System.Data;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Globalization;
 
-using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Base;
 using PrinoTia.ExpressBudget.Model.Providers;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;

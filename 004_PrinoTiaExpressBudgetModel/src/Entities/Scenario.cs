@@ -1,9 +1,5 @@
 using System;
-using System.ComponentModel.Design;
-using System.Xml.Serialization;
 
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.DataModeling;
 
 namespace PrinoTia.ExpressBudget.Model.Entities

@@ -1,7 +1,6 @@
 namespace PrinoTia.ExpressBudget.Model.Entities
 {
 	using System;
-	using System.Data;
 	using System.ComponentModel;
 	using System.Globalization;
 	using System.Xml.Serialization;

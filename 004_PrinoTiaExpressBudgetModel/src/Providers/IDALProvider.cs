@@ -1,6 +1,3 @@
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
-
 namespace PrinoTia.ExpressBudget.Model.Providers
 {
 	public interface IDALProvider

@@ -1,5 +1,4 @@
 using System;
-using PrinoTia.ExpressBudget.Model.Entities;
 using PrinoTia.ExpressBudget.Model.Entities.Collections;
 
 namespace PrinoTia.ExpressBudget.Model.Providers

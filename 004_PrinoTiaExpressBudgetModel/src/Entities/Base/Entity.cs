@@ -1,7 +1,6 @@
 namespace PrinoTia.ExpressBudget.Model.Entities.Base
 {
 	using System.ComponentModel;
-	using System.Data;
 
 	using PrinoTia.ExpressBudget.Model.Providers;
 

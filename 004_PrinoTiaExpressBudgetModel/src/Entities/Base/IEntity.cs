@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using System.Reflection;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 using PrinoTia.ExpressBudget.Model.Providers;
 
 namespace PrinoTia.ExpressBudget.Model.Entities.Base

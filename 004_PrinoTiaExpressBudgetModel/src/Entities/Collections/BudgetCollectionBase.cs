@@ -1,9 +1,5 @@
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
-	using System.Data.SqlClient;
-	using PrinoTia.ExpressBudget.Model.Entities.Base;
-	using PrinoTia.ExpressBudget.Model.Entities.Collections;
-
 	/// <summary>
 	/// Encapsulates a collection of <see cref="PrinoTia.ExpressBudget.Model.Entities.Budget" /> instances.
 	/// </summary>

@@ -1,10 +1,4 @@
-using System;
 using System.ComponentModel;
-using System.ComponentModel.Design;
-using System.Xml.Serialization;
-
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {

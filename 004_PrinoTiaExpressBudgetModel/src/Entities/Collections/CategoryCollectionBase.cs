@@ -1,6 +1,3 @@
-using System.ComponentModel;
-using PrinoTia.ExpressBudget.Model.Entities.Base;
-
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
 	/// <summary>

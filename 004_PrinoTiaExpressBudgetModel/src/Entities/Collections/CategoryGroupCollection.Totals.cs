@@ -1,5 +1,3 @@
-using PrinoTia.ExpressBudget.Model.Entities;
-
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections {
 	/// <summary>
 	/// Extends the base <see cref="CategoryGroupCollectionBase"/> class.

@@ -1,11 +1,7 @@
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
-	using System;
 	using System.ComponentModel;
 	using PrinoTia.ExpressBudget.Model.Entities;
-	using PrinoTia.ExpressBudget.Model.Entities.Base;
-	using PrinoTia.ExpressBudget.Model.Entities.Collections;
-	using PrinoTia.ExpressBudget.Model.Providers;
 
 	/// <summary>
 	/// Encapsulates a collection of <see cref="PrinoTia.ExpressBudget.Model.Entities.CategoryGroup" /> instances.

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
-using PrinoTia.ExpressBudget.Model.Entities.Base;
 
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {

@@ -1,7 +1,4 @@
-using System;
 using System.ComponentModel;
-
-using PrinoTia.ExpressBudget.Model.Entities;
 
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {

@@ -1,8 +1,3 @@
-using System;
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Providers;
-
-
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
 	/// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using PrinoTia.ExpressBudget.Model.Entities;
-
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
 	/// <summary>

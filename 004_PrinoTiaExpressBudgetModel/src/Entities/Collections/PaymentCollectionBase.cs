@@ -1,7 +1,5 @@
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
-	using PrinoTia.ExpressBudget.Model.Providers;
-
 	/// <summary>
 	/// Base class for collections of payments.
 	/// </summary>

@@ -1,9 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.ComponentModel.Design;
-
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
 
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {

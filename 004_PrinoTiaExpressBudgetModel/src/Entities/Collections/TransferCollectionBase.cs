@@ -1,9 +1,3 @@
-using System.ComponentModel.Design;
-using System.Xml.Serialization;
-using PrinoTia.ExpressBudget.Model.Entities;
-using PrinoTia.ExpressBudget.Model.Entities.Collections;
-
-
 namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
 	/// <summary>

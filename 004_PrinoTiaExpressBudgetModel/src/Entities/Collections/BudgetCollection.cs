@@ -115,8 +115,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		public virtual Budget FindByBudgetId(int budgetId)
 		{
 			// Returns the first Budget with this id, or null when none matches.
-			Budget match = base.Find(item => item.BudgetId.Equals(budgetId));
-			return match;
+			return base.Find(item => item.BudgetId.Equals(budgetId));
 		}
 		/// <summary>
 		/// Finds all <see cref="Budget" />s having the specified Name.
@@ -126,8 +125,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		public virtual BudgetCollection FindByName(string name)
 		{
 			// Matching ignores case and outer whitespace, and null matches only null.
-			BudgetCollection matches = base.FindAll( delegate(Budget item) { if(item.Name == null || name == null) { if(item.Name == null && name == null) return true; return false; } return item.Name.ToLower().Trim().Equals(name.ToLower().Trim()); } ) as BudgetCollection;
-			return matches;
+			return base.FindAll( delegate(Budget item) { if(item.Name == null || name == null) { if(item.Name == null && name == null) return true; return false; } return item.Name.ToLower().Trim().Equals(name.ToLower().Trim()); } ) as BudgetCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="Budget" />s having the specified MonthlyIncome.
@@ -137,8 +135,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		public virtual BudgetCollection FindByMonthlyIncome(decimal monthlyIncome)
 		{
 			// Decimal Equals compares numeric value, so 100.0 matches 100.00.
-			BudgetCollection matches = base.FindAll( delegate(Budget item) { return item.MonthlyIncome.Equals(monthlyIncome); } ) as BudgetCollection;
-			return matches;
+			return base.FindAll( delegate(Budget item) { return item.MonthlyIncome.Equals(monthlyIncome); } ) as BudgetCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="Budget" />s having the specified YearlyIncreaseRate.
@@ -147,8 +144,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// <returns>A <see cref="BudgetCollection" /> containing the results of the search, otherwise the collection is empty.</returns>
 		public virtual BudgetCollection FindByYearlyIncreaseRate(decimal yearlyIncreaseRate)
 		{
-			BudgetCollection matches = base.FindAll( delegate(Budget item) { return item.YearlyIncreaseRate.Equals(yearlyIncreaseRate); } ) as BudgetCollection;
-			return matches;
+			return base.FindAll( delegate(Budget item) { return item.YearlyIncreaseRate.Equals(yearlyIncreaseRate); } ) as BudgetCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="Budget" />s having the specified Flags.
@@ -157,8 +153,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// <returns>A <see cref="BudgetCollection" /> containing the results of the search, otherwise the collection is empty.</returns>
 		public virtual BudgetCollection FindByFlags(int flags)
 		{
-			BudgetCollection matches = base.FindAll( delegate(Budget item) { return item.Flags.Equals(flags); } ) as BudgetCollection;
-			return matches;
+			return base.FindAll( delegate(Budget item) { return item.Flags.Equals(flags); } ) as BudgetCollection;
 		}
 		#endregion
 	}

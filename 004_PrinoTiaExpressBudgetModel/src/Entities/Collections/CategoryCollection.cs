@@ -162,37 +162,34 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 
 		public virtual Category FindByCategoryId(int categoryId)
 		{
-			Category obj = this.Find(
+			return this.Find(
 				delegate(Category item) 
 				{ 
 					return item.CategoryId.Equals(categoryId);
 				});
-			return obj;
 		}
 	
 		public virtual CategoryCollection FindByCategoryGroupId(int categoryGroupId)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					return item.CategoryGroupId.Equals(categoryGroupId);
 				}) as CategoryCollection;
-			return coll;
 		}
 	
 		public virtual CategoryCollection FindByBudgetId(int budgetId)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					return item.BudgetId.Equals(budgetId);
 				}) as CategoryCollection;
-			return coll;
 		}
 	
 		public virtual CategoryCollection FindByDescription(string description)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					// Matching ignores case and surrounding spaces. Two null descriptions match;
@@ -201,37 +198,33 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 						? item.Description.ToLower().Trim().Equals(description.ToLower().Trim()) :
 						item.Description == null && description == null;
 				}) as CategoryCollection;
-			return coll;
 		}
 	
 		public virtual CategoryCollection FindBySortOrder(int sortOrder)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					return item.SortOrder.Equals(sortOrder);
 				}) as CategoryCollection;
-			return coll;
 		}
 	
 		public virtual CategoryCollection FindByAmount(decimal amount)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					return item.Amount.Equals(amount);
 				}) as CategoryCollection;
-			return coll;
 		}
 	
 		public virtual CategoryCollection FindByFlags(int flags)
 		{
-			CategoryCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Category item) 
 				{ 
 					return item.Flags.Equals(flags);
 				}) as CategoryCollection;
-			return coll;
 		}
 		
 		#endregion

@@ -115,8 +115,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		public virtual CategoryGroup FindByCategoryGroupId(int categoryGroupId)
 		{
 			// Returns the first match, or null when none matches.
-			CategoryGroup match = base.Find(item => item.CategoryGroupId.Equals(categoryGroupId));
-			return match;
+			return base.Find(item => item.CategoryGroupId.Equals(categoryGroupId));
 		}
 		/// <summary>
 		/// Finds all <see cref="CategoryGroup" />s having the specified BudgetId.
@@ -127,8 +126,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		{
 			// The cast relies on CreateList producing a CategoryGroupCollection, otherwise the
 			// result is null.
-			CategoryGroupCollection matches = base.FindAll( delegate(CategoryGroup item) { return item.BudgetId.Equals(budgetId); } ) as CategoryGroupCollection;
-			return matches;
+			return base.FindAll( delegate(CategoryGroup item) { return item.BudgetId.Equals(budgetId); } ) as CategoryGroupCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="CategoryGroup" />s having the specified Description.
@@ -139,8 +137,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		{
 			// Matching ignores case and outer whitespace, and null matches only null. For example,
 			// " Food" matches "food".
-			CategoryGroupCollection matches = base.FindAll( delegate(CategoryGroup item) { if(item.Description == null || description == null) { if(item.Description == null && description == null) return true; return false; } return item.Description.ToLower().Trim().Equals(description.ToLower().Trim()); } ) as CategoryGroupCollection;
-			return matches;
+			return base.FindAll( delegate(CategoryGroup item) { if(item.Description == null || description == null) { if(item.Description == null && description == null) return true; return false; } return item.Description.ToLower().Trim().Equals(description.ToLower().Trim()); } ) as CategoryGroupCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="CategoryGroup" />s having the specified SortOrder.
@@ -149,8 +146,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// <returns>A <see cref="CategoryGroupCollection" /> containing the results of the search, otherwise the collection is empty.</returns>
 		public virtual CategoryGroupCollection FindBySortOrder(int sortOrder)
 		{
-			CategoryGroupCollection matches = base.FindAll( delegate(CategoryGroup item) { return item.SortOrder.Equals(sortOrder); } ) as CategoryGroupCollection;
-			return matches;
+			return base.FindAll( delegate(CategoryGroup item) { return item.SortOrder.Equals(sortOrder); } ) as CategoryGroupCollection;
 		}
 		/// <summary>
 		/// Finds all <see cref="CategoryGroup" />s having the specified Flags.
@@ -159,8 +155,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// <returns>A <see cref="CategoryGroupCollection" /> containing the results of the search, otherwise the collection is empty.</returns>
 		public virtual CategoryGroupCollection FindByFlags(int flags)
 		{
-			CategoryGroupCollection matches = base.FindAll( delegate(CategoryGroup item) { return item.Flags.Equals(flags); } ) as CategoryGroupCollection;
-			return matches;
+			return base.FindAll( delegate(CategoryGroup item) { return item.Flags.Equals(flags); } ) as CategoryGroupCollection;
 		}
 		#endregion
 	}

@@ -107,81 +107,69 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		public virtual Debit FindByDebitId(int debitId)
 		{
 			// Returns the first debit with this id, or null when none matches.
-			Debit match = this.Find(
+			return this.Find(
 				delegate(Debit item)
 				{
 					return item.DebitId.Equals(debitId);
 				}
 			);
-
-			return match;
 		}
 
 		public virtual DebitCollection FindByBudgetId(int budgetId)
 		{
 			// FindAll on the entity list is expected to return a DebitCollection; if it returns
 			// another list type, the cast yields null instead of an empty collection.
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.BudgetId.Equals(budgetId);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByCategoryId(int categoryId)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.CategoryId.Equals(categoryId);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByCategoryGroupId(int categoryGroupId)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.CategoryGroupId.Equals(categoryGroupId);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByDate(DateTime date)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.Date.Equals(date);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByAmount(decimal amount)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.Amount.Equals(amount);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByDescription(string description)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
                     // Two null descriptions count as a match; a null on only one side never
@@ -202,20 +190,16 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 					return item.Description.ToLower().Trim().Equals(description.ToLower().Trim());
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		public virtual DebitCollection FindByFlags(int flags)
 		{
-			DebitCollection list = this.FindAll(
+			return this.FindAll(
 				delegate(Debit item)
 				{
 					return item.Flags.Equals(flags);
 				}
 			) as DebitCollection;
-
-			return list;
 		}
 
 		/// <summary>

@@ -105,20 +105,18 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// </summary>
 		public virtual Debt FindByDebtId(int debtId)
 		{
-			Debt ec = Find(delegate (Debt item) { return item.DebtId.Equals(debtId); });
-			return ec;
+			return Find(delegate (Debt item) { return item.DebtId.Equals(debtId); });
 		}
 
 		public virtual DebtCollection FindByScenarioId(int scenarioId)
 		{
 			// The cast to DebtCollection depends on CreateList in DebtCollectionBase.
-			DebtCollection newCollection = FindAll(delegate (Debt item) { return item.ScenarioId.Equals(scenarioId); }) as DebtCollection;
-			return newCollection;
+			return FindAll(delegate (Debt item) { return item.ScenarioId.Equals(scenarioId); }) as DebtCollection;
 		}
 
 		public virtual DebtCollection FindByDescription(string description)
 		{
-			DebtCollection newCollection = FindAll(delegate (Debt item)
+			return FindAll(delegate (Debt item)
 			{
 				// Null matches only null; otherwise the comparison ignores case and surrounding
 				// whitespace.
@@ -128,32 +126,27 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 				}
 				return item.Description.ToLower().Trim().Equals(description.ToLower().Trim());
 			}) as DebtCollection;
-			return newCollection;
 		}
 
 		public virtual DebtCollection FindByPrincipal(decimal principal)
 		{
 			// Decimal equality ignores trailing zeros, so 100 matches 100.00.
-			DebtCollection newCollection = FindAll(delegate (Debt item) { return item.Principal.Equals(principal); }) as DebtCollection;
-			return newCollection;
+			return FindAll(delegate (Debt item) { return item.Principal.Equals(principal); }) as DebtCollection;
 		}
 
 		public virtual DebtCollection FindByRate(decimal rate)
 		{
-			DebtCollection newCollection = FindAll(delegate (Debt item) { return item.Rate.Equals(rate); }) as DebtCollection;
-			return newCollection;
+			return FindAll(delegate (Debt item) { return item.Rate.Equals(rate); }) as DebtCollection;
 		}
 
 		public virtual DebtCollection FindByPayment(decimal payment)
 		{
-			DebtCollection newCollection = FindAll(delegate (Debt item) { return item.Payment.Equals(payment); }) as DebtCollection;
-			return newCollection;
+			return FindAll(delegate (Debt item) { return item.Payment.Equals(payment); }) as DebtCollection;
 		}
 
 		public virtual DebtCollection FindByFlags(int flags)
 		{
-			DebtCollection newCollection = FindAll(delegate (Debt item) { return item.Flags.Equals(flags); }) as DebtCollection;
-			return newCollection;
+			return FindAll(delegate (Debt item) { return item.Flags.Equals(flags); }) as DebtCollection;
 		}
 
 		#endregion

@@ -95,21 +95,19 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// </summary>
 		public virtual Payment FindByPaymentId(int paymentId)
 		{
-			Payment ec = Find(delegate (Payment item) { return item.PaymentId.Equals(paymentId); });
-			return ec;
+			return Find(delegate (Payment item) { return item.PaymentId.Equals(paymentId); });
 		}
 
 		public virtual PaymentCollection FindByScenarioId(int scenarioId)
 		{
 			// The cast relies on FindAll building its result through CreateList, which yields a
 			// PaymentCollection.
-			PaymentCollection newCollection = FindAll(delegate (Payment item) { return item.ScenarioId.Equals(scenarioId); }) as PaymentCollection;
-			return newCollection;
+			return FindAll(delegate (Payment item) { return item.ScenarioId.Equals(scenarioId); }) as PaymentCollection;
 		}
 
 		public virtual PaymentCollection FindByDescription(string description)
 		{
-			PaymentCollection newCollection = FindAll(delegate (Payment item)
+			return FindAll(delegate (Payment item)
 			{
 				// Two null descriptions count as a match; null never matches a non-null
 				// description.
@@ -120,28 +118,24 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 				// Matching ignores case and surrounding whitespace, so "Rent " matches "rent".
 				return item.Description.ToLower().Trim().Equals(description.ToLower().Trim());
 			}) as PaymentCollection;
-			return newCollection;
 		}
 
 		public virtual PaymentCollection FindByAmount(decimal amount)
 		{
 			// Decimal equality ignores scale, so 5.0 matches 5.00.
-			PaymentCollection newCollection = FindAll(delegate (Payment item) { return item.Amount.Equals(amount); }) as PaymentCollection;
-			return newCollection;
+			return FindAll(delegate (Payment item) { return item.Amount.Equals(amount); }) as PaymentCollection;
 		}
 
 		public virtual PaymentCollection FindByStartDate(DateTime startDate)
 		{
 			// Exact DateTime match: a payment carrying a time of day will not match a midnight
 			// date.
-			PaymentCollection newCollection = FindAll(delegate (Payment item) { return item.StartDate.Equals(startDate); }) as PaymentCollection;
-			return newCollection;
+			return FindAll(delegate (Payment item) { return item.StartDate.Equals(startDate); }) as PaymentCollection;
 		}
 
 		public virtual PaymentCollection FindByFlags(int flags)
 		{
-			PaymentCollection newCollection = FindAll(delegate (Payment item) { return item.Flags.Equals(flags); }) as PaymentCollection;
-			return newCollection;
+			return FindAll(delegate (Payment item) { return item.Flags.Equals(flags); }) as PaymentCollection;
 		}
 
 		#endregion

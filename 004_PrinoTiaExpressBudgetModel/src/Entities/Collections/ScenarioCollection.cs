@@ -71,19 +71,17 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 		/// </summary>
 		public virtual Scenario FindByScenarioId(int scenarioId)
 		{
-			Scenario ec = Find(delegate (Scenario item) { return item.ScenarioId.Equals(scenarioId); });
-			return ec;
+			return Find(delegate (Scenario item) { return item.ScenarioId.Equals(scenarioId); });
 		}
 
 		public virtual ScenarioCollection FindByBudgetId(int budgetId)
 		{
-			ScenarioCollection newCollection = FindAll(delegate (Scenario item) { return item.BudgetId.Equals(budgetId); }) as ScenarioCollection;
-			return newCollection;
+			return FindAll(delegate (Scenario item) { return item.BudgetId.Equals(budgetId); }) as ScenarioCollection;
 		}
 
 		public virtual ScenarioCollection FindByName(string name)
 		{
-			ScenarioCollection newCollection = FindAll(delegate (Scenario item)
+			return FindAll(delegate (Scenario item)
 			{
 				// Null names match only each other; otherwise matching ignores case and
 				// surrounding whitespace.
@@ -93,13 +91,11 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 				}
 				return item.Name.ToLower().Trim().Equals(name.ToLower().Trim());
 			}) as ScenarioCollection;
-			return newCollection;
 		}
 
 		public virtual ScenarioCollection FindByFlags(int flags)
 		{
-			ScenarioCollection newCollection = FindAll(delegate (Scenario item) { return item.Flags.Equals(flags); }) as ScenarioCollection;
-			return newCollection;
+			return FindAll(delegate (Scenario item) { return item.Flags.Equals(flags); }) as ScenarioCollection;
 		}
 
 		#endregion

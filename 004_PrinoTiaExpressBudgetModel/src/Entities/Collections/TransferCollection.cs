@@ -87,66 +87,60 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 
 		public virtual Transfer FindByTransferId(int transferId)
 		{
-			Transfer obj = this.Find(
+			return this.Find(
 				delegate(Transfer item) 
 				{ 
 					// Find returns the first match, or null when there is none.
 					return item.TransferId.Equals(transferId);
 				});
-			return obj;
 		}
 	
 		public virtual TransferCollection FindByDueToId(int dueToId)
 		{
 			// The cast relies on CreateList producing a TransferCollection; it is null if FindAll
 			// returns another type.
-			TransferCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Transfer item) 
 				{ 
 					return item.DueToId.Equals(dueToId);
 				}) as TransferCollection;
-			return coll;
 		}
 	
 		public virtual TransferCollection FindByDueFromId(int dueFromId)
 		{
-			TransferCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Transfer item) 
 				{ 
 					return item.DueFromId.Equals(dueFromId);
 				}) as TransferCollection;
-			return coll;
 		}
 	
 		public virtual TransferCollection FindByDate(DateTime date)
 		{
-			TransferCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Transfer item) 
 				{ 
 					// Exact DateTime match, including the time part.
 					return item.Date.Equals(date);
 				}) as TransferCollection;
-			return coll;
 		}
 	
 		public virtual TransferCollection FindByAmount(decimal amount)
 		{
-			TransferCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Transfer item) 
 				{ 
 					return item.Amount.Equals(amount);
 				}) as TransferCollection;
-			return coll;
 		}
 	
 		public virtual TransferCollection FindByFlags(int flags)
 		{
-			TransferCollection coll = this.FindAll(
+			return this.FindAll(
 				delegate(Transfer item) 
 				{ 
 					return item.Flags.Equals(flags);
 				}) as TransferCollection;
-			return coll;
 		}
 		
 		/// <summary>

@@ -494,13 +494,13 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 				// propertyName must match a public field of BudgetData exactly, for example
 				// "MonthlyIncome". Any other name gives a null FieldInfo and the next line throws.
 				System.Reflection.FieldInfo fi = t.GetField(propertyName);
-				object objA = fi.GetValue(this.entityData);
-				object objB = fi.GetValue(this.backupData);
+				object currentValue = fi.GetValue(this.entityData);
+				object backupValue = fi.GetValue(this.backupData);
 				
-				if (objA == null && objB == null) return false;
-				if (objA == null && objB != null) return true;
-				if (objA != null && objB == null) return true;
-                if (objA.Equals(objB)) return false;
+				if (currentValue == null && backupValue == null) return false;
+				if (currentValue == null && backupValue != null) return true;
+				if (currentValue != null && backupValue == null) return true;
+                if (currentValue.Equals(backupValue)) return false;
             }
 			// With no backup, or when the values differ, the property is reported as changed.
 			return true;

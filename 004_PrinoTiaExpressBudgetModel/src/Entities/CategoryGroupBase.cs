@@ -556,19 +556,19 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		{
 			if (backupData != null)
 			{
-				Type myType = typeof(CategoryGroupData);
+				Type dataType = typeof(CategoryGroupData);
 
 				// Expects a CategoryGroupData field name such as "SortOrder"; any other name
 				// returns null and GetValue then throws.
-				System.Reflection.FieldInfo info = myType.GetField(propertyName);
+				System.Reflection.FieldInfo info = dataType.GetField(propertyName);
 
-				object myObj1 = info.GetValue(entityData);
-				object myObj2 = info.GetValue(backupData);
+				object currentValue = info.GetValue(entityData);
+				object backupValue = info.GetValue(backupData);
 
-				if (myObj1 == null && myObj2 == null) return false;
-				if (myObj1 == null && myObj2 != null) return true;
-				if (!(myObj1 == null) && myObj2 == null) return true;
-				if (myObj1.Equals(myObj2)) return false;
+				if (currentValue == null && backupValue == null) return false;
+				if (currentValue == null && backupValue != null) return true;
+				if (!(currentValue == null) && backupValue == null) return true;
+				if (currentValue.Equals(backupValue)) return false;
 
 				return true;
 			}

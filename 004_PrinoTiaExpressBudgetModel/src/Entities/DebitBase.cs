@@ -422,14 +422,14 @@ namespace PrinoTia.ExpressBudget.Model.Entities
       // as "Amount". An unknown name makes GetField return null, and the next call throws.
       if(this.backupData != null) {
         Type dataType = typeof(DebitData);
-        object val1 = dataType.GetField(propertyName).GetValue(this.entityData);
-        object val2 = dataType.GetField(propertyName).GetValue(this.backupData);
+        object currentValue = dataType.GetField(propertyName).GetValue(this.entityData);
+        object backupValue = dataType.GetField(propertyName).GetValue(this.backupData);
 
 				// The null checks keep Equals from being called on a null value.
-				if(val1 == null && val2 == null) return false;
-				if(val1 == null && val2 != null) return true;
-				if(val1 != null && val2 == null) return true;
-				if(val1.Equals(val2)) return false;
+				if(currentValue == null && backupValue == null) return false;
+				if(currentValue == null && backupValue != null) return true;
+				if(currentValue != null && backupValue == null) return true;
+				if(currentValue.Equals(backupValue)) return false;
         else return true;
       }
       else return true;

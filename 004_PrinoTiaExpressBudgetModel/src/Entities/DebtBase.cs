@@ -465,21 +465,21 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 				Type t = typeof(DebtData);
 				// GetField returns null for an unknown name, which makes this throw
 				// NullReferenceException.
-				object value1 = t.GetField(propertyName).GetValue(entityData);
-				object value2 = t.GetField(propertyName).GetValue(backupData);
+				object currentValue = t.GetField(propertyName).GetValue(entityData);
+				object backupValue = t.GetField(propertyName).GetValue(backupData);
 
-				if (value1 == null && value2 == null)
+				if (currentValue == null && backupValue == null)
 				{
 					return false;
 				}
 
-				if ((value1 == null && value2 != null)
-				|| (value1 != null && value2 == null))
+				if ((currentValue == null && backupValue != null)
+				|| (currentValue != null && backupValue == null))
 				{
 					return true;
 				}
 
-				if (value1.Equals(value2) == false)
+				if (currentValue.Equals(backupValue) == false)
 				{
 					return true;
 				}

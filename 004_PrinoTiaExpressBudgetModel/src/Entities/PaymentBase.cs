@@ -513,22 +513,22 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		{
 			if (backupData != null)
 			{
-				Type myType = typeof(PaymentData);
+				Type dataType = typeof(PaymentData);
 
 				// propertyName must match a PaymentData field name such as "Amount", not a column
 				// string like "Payment.Amount"; an unknown name gives null here and the next line
 				// throws.
-				System.Reflection.FieldInfo info = myType.GetField(propertyName);
+				System.Reflection.FieldInfo info = dataType.GetField(propertyName);
 
-				object myObj1 = info.GetValue(entityData);
-				object myObj2 = info.GetValue(backupData);
+				object currentValue = info.GetValue(entityData);
+				object backupValue = info.GetValue(backupData);
 
-				if (myObj1 == null && myObj2 == null) return false;
-				if (myObj1 == null && myObj2 != null) return true;
-				if (!(myObj1 == null) && myObj2 == null) return true;
+				if (currentValue == null && backupValue == null) return false;
+				if (currentValue == null && backupValue != null) return true;
+				if (!(currentValue == null) && backupValue == null) return true;
 				// Values are boxed, so Equals compares by value; for example 5.0m and 5.00m are
 				// equal.
-				if (myObj1.Equals(myObj2)) return false;
+				if (currentValue.Equals(backupValue)) return false;
 
 				return true;
 			}

@@ -302,22 +302,22 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 			{
 				Type t = typeof(Scenario.ScenarioData);
 				
-				object v1 = t.GetField(propertyName).GetValue(this.entityData);
-				object v2 = t.GetField(propertyName).GetValue(this.backupData);
+				object currentValue = t.GetField(propertyName).GetValue(this.entityData);
+				object backupValue = t.GetField(propertyName).GetValue(this.backupData);
 	
-				if (v1 == null && v2 == null)
+				if (currentValue == null && backupValue == null)
 				{
 					return false;
 				}
-				else if (v1 == null && v2 != null)
+				else if (currentValue == null && backupValue != null)
 				{
 					return true;
 				}
-				else if (v1 != null && v2 == null)
+				else if (currentValue != null && backupValue == null)
 				{
 					return true;
 				}
-				else if (v1.Equals(v2))
+				else if (currentValue.Equals(backupValue))
 				{
 					return false;
 				}

@@ -111,19 +111,17 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 			{
 				foreach (T item in this.Items)
 				{
-					IEntity itemValue = item;
 					// Live items are forced through EndEdit only when changed, added or deleted,
 					// or when a deep save is asked for; unchanged items are otherwise skipped even
 					// if not in edit mode.
-					itemValue.EndEdit(transaction, deep, deep || (itemValue.EntityState != EntityState.Unchanged));
+					item.EndEdit(transaction, deep, deep || (item.EntityState != EntityState.Unchanged));
 				}
 			
 				// Deleted items are always forced, since their state is Deleted and they are no
 				// longer in the bound list to be edited.
 				foreach (T item in this.DeletedItems)
 				{
-					IEntity itemValue = item;
-					itemValue.EndEdit(transaction, deep, true);
+					item.EndEdit(transaction, deep, true);
 				}
 			
 				if (isNewTransaction)

@@ -382,9 +382,9 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 			// key is already present; an item with a null key never counts as a match.
 			if (item.EntityState != EntityState.Added)
 			{
-				Predicate<T> predicate = delegate(T itemB)
+				Predicate<T> predicate = delegate(T listItem)
 				{
-					return itemB.PrimaryKey == null ? false : itemB.PrimaryKey.Equals(item.PrimaryKey);
+					return listItem.PrimaryKey == null ? false : listItem.PrimaryKey.Equals(item.PrimaryKey);
 				};
 
 				if (this.Exists(predicate))

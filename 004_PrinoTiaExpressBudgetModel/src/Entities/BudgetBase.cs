@@ -533,7 +533,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 			if (System.Object.ReferenceEquals(objA, objB)) return true;
 
 			// If one is null, but not both, return false.
-			if (((object)objA == null) || ((object)objB == null)) return false; 
+			if ((objA == null) || (objB == null)) return false; 
 						
 			bool equal = true;
 			// Every field is compared without returning early, so the result is true only when all
@@ -666,7 +666,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		public static BudgetCollection GetAll()
 		{
 			// A null transaction lets the provider choose its own connection handling.
-			return GetAll((ITransactionManager) null);
+			return GetAll(null);
 		}
 				
 		#endregion
@@ -680,7 +680,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		/// <returns>An instance of the Budget class.</returns>
 		public static Budget GetByPrimaryKey(object primaryKey)
 		{
-			return GetByPrimaryKey((ITransactionManager) null, primaryKey);
+			return GetByPrimaryKey(null, primaryKey);
 		}
 
 		/// <summary>

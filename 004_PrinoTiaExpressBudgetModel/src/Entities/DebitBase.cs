@@ -598,7 +598,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
     public static DebitCollection GetAll()
     {
       // A null transaction lets the provider run the query without an enclosing transaction.
-      return GetAll((ITransactionManager)null);
+      return GetAll(null);
     }
 
     /// <summary>
@@ -611,7 +611,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
       object primaryKey
      )
     {
-      return GetByPrimaryKey((ITransactionManager)null, primaryKey);
+      return GetByPrimaryKey(null, primaryKey);
     }
 
     /// <summary>

@@ -434,7 +434,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 				if (LazyLoadEnabled
 				&& scenarioIdSource == null)
 				{
-					scenarioIdSource = ServiceLocator.Instance.ScenarioProvider.GetByPrimaryKey((object)ScenarioId);
+					scenarioIdSource = ServiceLocator.Instance.ScenarioProvider.GetByPrimaryKey(ScenarioId);
 				}
 
 				return scenarioIdSource;

@@ -208,7 +208,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 
 		/// <summary>
 		/// Overloaded method BackupData returns the entity's data which is reverted to in case 
-		/// itemChanges are rejected. 
+		/// changes are rejected. 
 		/// </summary>
 		[Browsable(false), Bindable(false)]
 		protected override IEntityData BackupData

@@ -330,7 +330,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		/// Gets or sets the <c>Description</c> property. 
 		/// </summary>
 		/// <remarks>
-		/// Data Type: <b>String</b> - The length should not exceed <b>50</b> characters.<br>
+		/// Data Type: <b>String</b> - The length should not exceed <b>50</b> characters.<br/>
 		/// Allows Nulls: false - No Default Value.
 		/// </remarks>
 		[Bindable(true), Description("")]
@@ -632,7 +632,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		/// Returns a copy of <b>this</b> instance.
 		/// </summary>
 		/// <param name="cloneAsNew">
-		/// If <c>true</c> the cloned entity will be marked as a new entity.<br>
+		/// If <c>true</c> the cloned entity will be marked as a new entity.<br/>
 		/// If <c>false</c> the cloned entity will be marked as an existing entity.
 		/// </param>
 		/// <returns>A copy of <b>this</b> instance as an <see cref="IEntity"/>.</returns>

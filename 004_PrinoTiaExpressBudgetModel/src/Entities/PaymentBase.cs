@@ -605,7 +605,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		/// Returns a copy of <b>this</b> instance.
 		/// </summary>
 		/// <param name="cloneAsNew">
-		/// If <c>true</c> the cloned entity will be marked as a new entity.<br>
+		/// If <c>true</c> the cloned entity will be marked as a new entity.<br/>
 		/// If <c>false</c> the cloned entity will be marked as an existing entity.
 		/// </param>
 		/// <returns>A copy of <b>this</b> instance as an <see cref="IEntity"/>.</returns>

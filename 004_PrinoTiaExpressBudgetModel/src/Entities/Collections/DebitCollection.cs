@@ -7,7 +7,8 @@ namespace PrinoTia.ExpressBudget.Model.Entities.Collections
 {
 	/// <summary>
 	/// Represents a typed collection of <see cref="Debit"/> objects.
-	/// </summary>	/// <remarks>Customize the underlying list by modifying the <see cref="DebitCollection"/> class.</remarks>
+	/// </summary>
+	/// <remarks>Customize the underlying list by modifying the <see cref="DebitCollection"/> class.</remarks>
 	public  class DebitCollection : DebitCollectionBase
 	{
 		/// <summary>

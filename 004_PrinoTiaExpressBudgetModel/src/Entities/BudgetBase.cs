@@ -704,7 +704,7 @@ namespace PrinoTia.ExpressBudget.Model.Entities
 		[System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
 		internal class BudgetData : IEntityData, ICloneable
 		{
-			#region BudgetData Constructors
+			#region BudgetData Fields
 			/// <summary>
 			/// Name starts empty, not null, so Validate rejects a new budget until a name is set.
 			/// </summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using QuateRa.Databases.Interfaces;
 using QuateRa.Databases.Interfaces.Query;
 
 namespace QuateRa.Databases.Query

@@ -3,7 +3,7 @@
 # missing), then the program under Mono, under Xvfb when there is no display.
 set -euo pipefail
 cd "$(dirname "$0")"
-bash 002_PrinoTiaExpressBudgetDataLayerPr/start-database.sh expressbudget
+bash PrinoTia.ExpressBudget.DataLayer/start-database.sh expressbudget
 dotnet build 003_PrinoTiaExpressBudget/ExpressBudget.csproj -nologo -v q
 exe=003_PrinoTiaExpressBudget/bin/Debug/net48/ExpressBudget.exe
 if [ -n "${DISPLAY:-}" ]; then

@@ -2,7 +2,7 @@
 # Builds everything and runs the tests on a new test database, under Xvfb when there is no display.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-bash 002_PrinoTiaExpressBudgetDataLayerPr/start-database.sh expressbudget_test fresh
+bash PrinoTia.ExpressBudget.DataLayer/start-database.sh expressbudget_test fresh
 dotnet build ExpressBudget.slnx
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"

@@ -4,8 +4,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 bash PrinoTia.ExpressBudget.DataLayer/start-database.sh expressbudget
-dotnet build 003_PrinoTiaExpressBudget/ExpressBudget.csproj -nologo -v q
-exe=003_PrinoTiaExpressBudget/bin/Debug/net48/ExpressBudget.exe
+dotnet build PrinoTia.ExpressBudget/ExpressBudget.csproj -nologo -v q
+exe=PrinoTia.ExpressBudget/bin/Debug/net48/ExpressBudget.exe
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$exe"
 else
